@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using XInputDotNetPure;
 
 // Define CPage_Game
 public partial class CPage_Game : CPage,FMultiTouchableInterface

@@ -84,12 +84,13 @@ public abstract class AbstractTween
 
 	internal bool _isRunning;
 	internal bool _isPaused;
+	internal bool _isComplete;
 
-	// Starts the tween (or chain), or resumes it after pause()
+	// Starts the tween (or chain), or resumes it after pause(); a finished one stays finished
 	public void play()
 	{
 		_isPaused = false;
-		if (_isRunning)
+		if (_isRunning || _isComplete)
 		{
 			return;
 		}
@@ -110,9 +111,10 @@ public abstract class AbstractTween
 	// Uses up time; returns true when finished, with the time left over in time
 	internal abstract bool Advance(ref float time);
 
-	// Leaves the running list before the handlers run, so a handler may play it again
+	// Leaves the running list before the handlers run
 	protected void Finish(Action<AbstractTween> handler, Action<AbstractTween> otherHandler)
 	{
+		_isComplete = true;
 		if (_isRunning)
 		{
 			_isRunning = false;

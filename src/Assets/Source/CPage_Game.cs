@@ -4,54 +4,6 @@ using UnityEngine;
 
 public partial class CPage_Game : CPage, FMultiTouchableInterface
 {
-	public static CPage_Game	instance;
-	
-	//PRIVATE VARIABLES
-	
-	//monsters
-	public bool				_cmonstersClear;
-	
-	//powerups
-	private int				_cpowerupCount;	
-	
-	//sessing/overall len and wide
-	public CScore			_cscore;
-	
-	//boss
-	private bool			_bossSpawnPowerups;
-	private bool			_bossSpawnMonsters;
-	private CMonster		_bossMonster;
-	
-	//PUBLIC VARIABLES
-	
-	//controllers	
-	public CSpeechBubbleController	_cspeechbubblesController;
-	public CEffectsController	_ceffectsController;
-	
-	//cams
-	public FCamObject		_fcam;	
-	
-	//player
-	public int				_numPlayers;
-	public List<CPlayer>	_cplayers;
-	
-	private float			_bombDamage;
-	
-	//powerups
-	public List<CPowerup>					_cpowerups;
-	private List<CPowerupCrate>				_cpowerupcrates;
-	
-	//FPROPERTIES
-	
-	private FContainer						_cpowerupsContainer;
-	private List<CPowerup>					_cpowerupsPool;
-	private List<CPowerupCrate>				_cpowerupcratesPool;	
-	private List<CAnimatedSprite>			_cpowerupglowPool;
-	private List<CAnimatedSprite>			_cpowerupcoinglowPool;
-	private Vector2							_lastPowerupPos;
-	
-	//trophies
-	public CTrophiesController				_ctrophiesController;
 
 	//METHODS
 	
@@ -339,7 +291,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 		_cpowerupsPool.Add(cpowerup);		
 		_cpowerupsContainer.AddChild(cpowerup);
 				
-		CAnimatedSprite cpowerupglow = new CAnimatedSprite(6, "weapon-glow", false, true);
+		CAnimatedSprite cpowerupglow = new CAnimatedSprite(6, "weapon-glow", false, true, 0.05f, new CColor("white", 1.0f).color);
 		
 		cpowerupglow.x = Main._gutterWidth;
 		cpowerupglow.y = Main._gutterHeight;
@@ -348,7 +300,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 		_cpowerupglowPool.Add(cpowerupglow);		
 		_cpowerupsContainer.AddChild(cpowerupglow);
 
-		CAnimatedSprite cpowerupcoinglow = new CAnimatedSprite(12, "item-coinglow", true, false);
+		CAnimatedSprite cpowerupcoinglow = new CAnimatedSprite(12, "item-coinglow", true, false, 0.05f, new CColor("green", 1.0f).color);
 		
 		cpowerupcoinglow.x = Main._gutterWidth;
 		cpowerupcoinglow.y = Main._gutterHeight;

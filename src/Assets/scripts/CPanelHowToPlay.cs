@@ -1,4 +1,3 @@
-using Glow;
 using System.Collections.Generic;
 using UnityEngine;
 

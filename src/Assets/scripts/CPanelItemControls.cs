@@ -1,4 +1,3 @@
-using Glow;
 using UnityEngine;
 
 public class CPanelItemControls

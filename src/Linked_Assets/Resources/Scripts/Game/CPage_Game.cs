@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 using System.Text;
 using System.Collections.Generic;
 using UnityEngine;
-using XInputDotNetPure;
 
 public partial class CPage_Game : CPage, FMultiTouchableInterface
 {

@@ -13,8 +13,8 @@ public class CPage_Comic : CPage, FMultiTouchableInterface
     public FCamObject _fcam = new FCamObject();
     private FSprite _black = new FSprite("black");
 
-    private CAnimatedButton _comicsPrevButton = new CAnimatedButton(6, "hud-backarrow-small");
-    private CAnimatedButton _comicsNextButton = new CAnimatedButton(6, "hud-backarrow-small");
+    private CAnimatedButton _comicsPrevButton = new CAnimatedButton(6, "hud-backarrow-small", false, true, 0.08f);
+    private CAnimatedButton _comicsNextButton = new CAnimatedButton(6, "hud-backarrow-small", false, true, 0.08f);
     public FSprite _menuNavCursor = new FSprite("enemy-flybabby-1");
     private List<FContainer> _comicsListContainers = new List<FContainer>();
     private List<FSprite> _comicsListItems = new List<FSprite>();

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ZKWCryptoPlayerPrefs;
 
 using System.Collections.Generic;
 

@@ -1,0 +1,15 @@
+// one entry of a wave's spawn schedule, read from the wave files by CPage.CWave_Start
+public class CWave
+{
+	public int _time;
+	public string _type;
+	public string _field1;
+	
+	// time in seconds, type(s) split by "|", field1 is the powerup tier ("1" normal, "2" gold; empty for monsters)
+	public CWave(int time, string type, string field1)
+	{
+		_time = time;
+		_type = type;
+		_field1 = field1;
+	}
+}

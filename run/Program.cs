@@ -38,6 +38,9 @@ public static class Program
 			first = 1;
 		}
 
+		// A desktop has a documents folder, where Main keeps config.txt
+		Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.Create);
+
 		PlayerLoop.Create<Futile>();
 		PlayerLoop.Create<global::Main>();
 

@@ -1187,7 +1187,7 @@ public class CMenu
 		_socialFacebook.SignalPress += HandleMenuButtonPress;
 		_socialFacebook.SignalRelease += HandleMenuButtonRelease;
 		_socialFacebook.SignalReleaseOutside += HandleMenuButtonReleaseOutside;
-		_socialFacebook.SignalRelease += HandleSocialTwitterButtonRelease;
+		_socialFacebook.SignalRelease += HandleSocialFacebookButtonRelease;
 
 		_socialContainer.AddChild (_socialLinkWebsite);
 		_socialContainer.AddChild (_socialLinkTwitter);
@@ -1486,7 +1486,7 @@ public class CMenu
 
 	public void Swipe_Right()
 	{
-		if (_currentMenu == "garage") {
+		if (_currentMenu.StartsWith ("garage")) {
 			if (_cpanelGarage._currentGaragePanel) {
 				_cpanelGarage.HandleGaragePrevButtonRelease (_cpanelGarage._garagePrevButton);
 			} else if(_cpanelGarage2._currentGaragePanel) {
@@ -1509,7 +1509,7 @@ public class CMenu
 
 	public void Swipe_Left()
 	{
-		if (_currentMenu == "garage") {
+		if (_currentMenu.StartsWith ("garage")) {
 			if (_cpanelGarage._currentGaragePanel) {
 				_cpanelGarage.HandleGarageNextButtonRelease (_cpanelGarage._garageNextButton);
 			} else if(_cpanelGarage2._currentGaragePanel) {

@@ -209,4 +209,81 @@ public class MenuTests
 		string screen = Game.Play(Game.ToMainMenu + "click 215 -510\nclick 280 -510\nclick -490 -500\n");
 		Assert.Contains("open http://facebook.com/\nopen https://twitter.com/ZenroNia\nopen http://zenronia.com/", screen);
 	}
+
+	// The first game ever: How To Play first, then players, difficulty and garage, GO!, the intro comic, the game
+	[Fact]
+	public void NewGame_FirstEverGoesThroughHowToPlayAndComic()
+	{
+		string script = Game.ToMainMenu + "click -440 150\nwait 1\nscreen\nclick 502 -530\nwait 1\nscreen\n" +
+			"click 0 0\nwait 1\nclick 95 -20\nclick 0 -505\nwait 2\nscreen\n" +
+			"prefs playerContinue playerContinueLevel playerContinueWave playerContinueDifficulty playerContinuePlayers playerContinueVehicle0 playerContinueColor0 playerGameCount\n";
+		for (int i = 0; i < 8; i++)
+		{
+			script += "press Return\nwait 1\n";
+		}
+		script += "wait 3\nscreen\n";
+		string[] s = Screens(script);
+		Assert.DoesNotContain("PLAYERS", s[0]);
+		Assert.Contains("label \"PLAYER 1 USING KEYBOARD & MOUSE\\nPLEASE PLUG IN MORE CONTROLLERS", s[1]);
+		Assert.Contains("button \"2\" (off)", s[1]);
+		Assert.StartsWith("CPage_Comic", s[2]);
+		foreach (string pref in new string[] { "playerContinue = 1 |", "playerContinueLevel = 1 |", "playerContinueWave = 1 |",
+			"playerContinueDifficulty = 2 |", "playerContinuePlayers = 1 |", "playerContinueVehicle0 = Libra |",
+			"playerContinueColor0 = vehicle2 |", "playerGameCount = 1 |" })
+		{
+			Assert.Contains(pref, s[2]);
+		}
+		Assert.StartsWith("CPage_Game", s[3]);
+		Assert.Contains("label \"THE OUTSKIRTS\"", s[3]);
+	}
+
+	// A later game with two controllers: PLAYERS 2, CHAOS, a garage each, GO! opens the game
+	[Fact]
+	public void NewGame_TwoPlayersWithControllers()
+	{
+		string home = Game.Seed(() => { PlayerPrefs.SetInt("playerGameCount", 1); });
+		string[] s = Screens("pads 2\n" + Game.ToMainMenu + "click -440 150\nwait 1\nscreen\nclick 125 255\nclick 0 -300\nwait 1\n" +
+			"click 95 -20\nclick 0 -505\nwait 1\nscreen\nclick 275 -80\nclick 0 -505\nwait 3\nscreen\n" +
+			"prefs playerContinueDifficulty playerContinuePlayers playerContinueVehicle1 playerContinueColor0 playerContinueColor1 playerGameCount\n", home);
+		Assert.Contains("label \"PLAYER 1 USING CONTROLLER 1", s[0]);
+		Assert.Contains("button \"2\" at", s[0]);
+		Assert.Contains("button \"3\" (off)", s[0]);
+		Assert.Contains("label \"PLAYER 2\"", s[1]);
+		Assert.Contains("button \"GO!\"", s[1]);
+		Assert.StartsWith("CPage_Game", s[2]);
+		Assert.Contains("label \"THE OUTSKIRTS\"", s[2]);
+		foreach (string pref in new string[] { "playerContinueDifficulty = 4 |", "playerContinuePlayers = 2 |", "playerContinueVehicle1 = Libra |",
+			"playerContinueColor0 = vehicle2 |", "playerContinueColor1 = vehicle10 |", "playerGameCount = 2 |" })
+		{
+			Assert.Contains(pref, s[2]);
+		}
+	}
+
+	// Level 1 opens once its boss has been beaten, then the garage and survival; level 2 stays locked
+	[Fact]
+	public void Survival_LockedUntilTheBossIsBeaten()
+	{
+		string home = Game.Seed(() => { PlayerPrefs.SetInt("enemyCountboss1", 1); });
+		string[] s = Screens(Game.ToMainMenu + "click -440 75\nwait 1\nscreen\nclick 0 90\nwait 1\nscreen\nclick 0 225\nwait 1\nscreen\n" +
+			"click 0 -505\nwait 3\nscreen\nprefs playerDoSurvival playerSurvivalLevel playerContinue\n", home);
+		Assert.Contains("label \"NO TIME SET\"", s[0]);
+		Assert.Contains("button font-difficulty-locked at 0 90", s[0]);
+		Assert.DoesNotContain("button font-difficulty-locked at 0 225", s[0]);
+		Assert.Contains("UNLOCK IT FOR SURVIVAL MODE!", s[1]);
+		Assert.Contains("label \"PLAYER 1\"", s[2]);
+		Assert.Contains("button \"GO!\"", s[2]);
+		Assert.StartsWith("CPage_Game", s[3]);
+		Assert.Contains("label \"SURVIVAL\"", s[3]);
+		Assert.Contains("playerSurvivalLevel = 1 |", s[3]);
+		Assert.Contains("playerContinue = 2 |", s[3]);
+	}
+
+	[Fact]
+	public void ExitGame_QuitsAndSavesMarathon()
+	{
+		string home = Game.NewHome();
+		string screen = Game.Play(Game.ToMainMenu + "click -440 -225\nwait 1\nscreen\n", home);
+		Assert.DoesNotContain("page:", screen);
+		Assert.Contains("| crypto 1", Game.Play("prefs trophyMarathon\n", home));
+	}
 }

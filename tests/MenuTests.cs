@@ -112,13 +112,21 @@ public class MenuTests
 	public void Garage_BrowseColourAndBuy()
 	{
 		string script = Game.ToMainMenu + "click -440 0\nwait 1\nclick -440 150\nwait 1\nclick 155 -20\nscreen\n";
-		for (int i = 0; i < 8; i++)
+		for (int i = 0; i < 9; i++)
 		{
 			script += "click 502 -530\nwait 0.6\nscreen\n";
 		}
-		string screen = Game.Play(script);
+		// All 40 trophies add the ninth car, Zodiac, for free
+		string home = Game.Seed(() =>
+		{
+			for (int i = 0; i < 40; i++)
+			{
+				CryptoPlayerPrefs.SetInt("trophyLock" + i, 1);
+			}
+		});
+		string screen = Game.Play(script, home);
 		string[] s = screen.Split("page: ");
-		string[] cars = { "LIBRA", "ARIES", "AQUARIUS", "TAURUS", "GEMINI", "SCORPIO", "LEO", "VIRGO", "LIBRA" };
+		string[] cars = { "LIBRA", "ARIES", "AQUARIUS", "TAURUS", "GEMINI", "SCORPIO", "LEO", "VIRGO", "ZODIAC", "LIBRA" };
 		for (int i = 0; i < cars.Length; i++)
 		{
 			Assert.Contains("label \"" + cars[i] + "\" at 0 185", s[i + 1]);
@@ -128,10 +136,11 @@ public class MenuTests
 		Assert.Contains("button \"OWNED\"", s[1]);
 		Assert.Contains("button \"BUY FOR 2500 COINS\"", s[2]);
 		Assert.Contains("button \"BUY FOR 6000 COINS\"", s[8]);
+		Assert.Contains("button \"OWNED\"", s[9]);
 
 		string buy = Game.ToMainMenu + "click -440 0\nwait 1\nclick -440 150\nwait 1\nclick 155 -20\nclick 502 -530\nwait 0.6\n" +
 			"click 0 -505\nwait 0.5\nscreen\nprefs itemsCoins playerVehicle1 playerContinueColor0\n";
-		string home = Game.Seed(() => { CryptoPlayerPrefs.SetInt("itemsCoins", 3000); });
+		home = Game.Seed(() => { CryptoPlayerPrefs.SetInt("itemsCoins", 3000); });
 		screen = Game.Play(buy, home);
 		Assert.Contains("button \"OWNED\"", screen);
 		Assert.Contains("label \"X 500\"", screen);

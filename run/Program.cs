@@ -159,13 +159,14 @@ public static class Program
 		}
 
 		Vector2 p = node.LocalToGlobal(new Vector2(0, 0));
-		bool onScreen = Math.Abs(p.x) <= Futile.screen.halfWidth && Math.Abs(p.y) <= Futile.screen.halfHeight;
+		// Black bars cover all outside the play area
+		bool onScreen = Math.Abs(p.x) <= global::Main._gutterHalfWidth && Math.Abs(p.y) <= global::Main._gutterHalfHeight;
 		if (node is FButton)
 		{
 			FButton button = (FButton)node;
 			if (onScreen)
 			{
-				string text = button.label != null && button.label.text != "" ? "\"" + button.label.text + "\"" : button.sprite.element.name;
+				string text = button.label != null && button.label.text != "" ? "\"" + button.label.text.Replace("\n", "\\n") + "\"" : button.sprite.element.name;
 				seen.Add(new KeyValuePair<Vector2, string>(p, "button " + text + (button.isEnabled ? "" : " (off)")));
 			}
 			return;

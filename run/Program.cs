@@ -159,8 +159,7 @@ public static class Program
 		}
 
 		Vector2 p = node.LocalToGlobal(new Vector2(0, 0));
-		// Black bars cover all outside the play area
-		bool onScreen = Math.Abs(p.x) <= global::Main._gutterHalfWidth && Math.Abs(p.y) <= global::Main._gutterHalfHeight;
+		bool onScreen = Math.Abs(p.x) <= Futile.screen.halfWidth && Math.Abs(p.y) <= Futile.screen.halfHeight;
 		if (node is FButton)
 		{
 			FButton button = (FButton)node;

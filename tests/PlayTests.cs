@@ -187,6 +187,34 @@ public class PlayTests
 		Assert.Contains("label \"SURVIVAL\"", screens[32]);
 	}
 
+	// Four controllers, PLAYERS 4 in New Game, then back and SURVIVAL: the four right sticks sweep round, out of step, and
+	// keep a car alive past 2:00, where the difficulty steps up (the popup lasts about a second: a screen every 0.63 s)
+	[Fact]
+	public void Survival_CoOp_DifficultyIncreasedAtTwoMinutes()
+	{
+		string home = Game.Seed(() =>
+		{
+			PlayerPrefs.SetInt("playerGameCount", 1);
+			PlayerPrefs.SetInt("enemyCountboss1", 1);
+		});
+		string script = "pads 4\n" + Game.ToMainMenu + "click -452 150\nwait 1\nclick 220 255\nwait 0.5\npress Escape\nwait 1\n" +
+			"click -452 75\nwait 1\nclick 0 225\nwait 1\nclick 0 -500\nwait 1\nclick 0 -500\nwait 1\nclick 0 -500\nwait 1\nclick 0 -500\n";
+		string[] x = { "1", "0", "-1", "0" };
+		string[] y = { "0", "1", "0", "-1" };
+		for (int i = 0; i < 205; i++)
+		{
+			for (int pad = 1; pad <= 4; pad++)
+			{
+				script += "axis " + pad + " 4 " + x[(i + pad) % 4] + "\naxis " + pad + " 5 " + y[(i + pad) % 4] + "\n";
+			}
+			script += "wait 0.5\n" + (i >= 185 ? "screen\n" : "");
+		}
+		string[] screens = Screens(Game.Play(script, home));
+		Assert.Contains("label \"1:5", screens[0]);
+		Assert.Contains(screens, s => s.Contains("label \"DIFFICULTY INCREASED!\"") && s.Contains("label \"2:00\"") && s.Contains("button \"PAUSE\""));
+		Assert.DoesNotContain(screens, s => s.Contains("GAME OVER"));
+	}
+
 	// Two controllers, two cars: player 1 on one health point becomes a ghost, the game goes on; pad 2 aims, fires and pauses
 	[Fact]
 	public void CoOp_EachPadItsCar_AGhostUntilAllAreDead()

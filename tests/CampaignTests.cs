@@ -1,0 +1,117 @@
+// Issue 6: a campaign from NEW GAME to the ending, played through the start (run/)
+using System;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+public class CampaignTests
+{
+	// A campaign saved at level L wave W on NORMAL with one Libra, as NEW GAME or a wave end leaves it
+	private static string Continue(int level, int wave, Action more = null)
+	{
+		return Game.Seed(() =>
+		{
+			PlayerPrefs.SetInt("playerGameCount", 1);
+			PlayerPrefs.SetInt("playerContinue", 1);
+			PlayerPrefs.SetInt("playerContinueLevel", level);
+			PlayerPrefs.SetInt("playerContinueWave", wave);
+			PlayerPrefs.SetInt("playerContinueDifficulty", 1);
+			PlayerPrefs.SetInt("playerContinuePlayers", 1);
+			PlayerPrefs.SetString("playerContinueVehicle0", "Libra");
+			if (more != null)
+			{
+				more();
+			}
+		});
+	}
+
+	// Main menu, then CONTINUE
+	private const string ToContinue = Game.ToMainMenu + "click -452 300\nwait 2\n";
+
+	// Holds the left button while the crosshair goes round the car (the monsters come at the car from every side)
+	private static string Sweep(int rounds, bool screens = false)
+	{
+		StringBuilder script = new StringBuilder();
+		string[] points = { "0 -150", "106 -106", "150 0", "106 106", "0 150", "-106 106", "-150 0", "-106 -106" };
+		for (int r = 0; r < rounds; r++)
+		{
+			foreach (string p in points)
+			{
+				script.Append("mouse " + p + "\nhold Mouse0 0.5\n" + (screens ? "screen\n" : ""));
+			}
+		}
+		return script.ToString();
+	}
+
+	private static string[] Screens(string output)
+	{
+		return output.Split("page: ");
+	}
+
+	// 1. NEW GAME the first time: How To Play, difficulty, garage, the intro comic, then level 1 wave 1
+	[Fact]
+	public void FirstGame_HowToPlayDifficultyGarageComicThenWaveOne()
+	{
+		StringBuilder comic = new StringBuilder();
+		for (int i = 0; i < 8; i++)
+		{
+			comic.Append("click 488 -515\nwait 1\nscreen\n");
+		}
+		string[] screens = Screens(Game.Play(Game.ToMainMenu +
+			"click -452 150\nwait 2\nscreen\n" +
+			"click 488 -515\nwait 2\nscreen\n" +
+			"click 0 150\nwait 2\nscreen\n" +
+			"click 0 -505\nwait 3\nscreen\n" + comic + "wait 2\nscreen\nprefs playerGameCount\n"));
+		Assert.Contains("button \"BACK\"", screens[1]);
+		Assert.DoesNotContain("NEW GAME", screens[1]);
+		Assert.Contains("button font-difficulty-normal", screens[2]);
+		Assert.Contains("label \"PLAYER 1\"", screens[3]);
+		Assert.Contains("label \"LIBRA\"", screens[3]);
+		Assert.StartsWith("CPage_Comic", screens[4]);
+		Assert.StartsWith("CPage_Comic", screens[11]);
+		Assert.StartsWith("CPage_Game", screens[13]);
+		Assert.Contains("label \"THE OUTSKIRTS\"", screens[13]);
+		Assert.Contains("label \"FARM ROAD\"", screens[13]);
+		Assert.Contains("playerGameCount = 1", screens[13]);
+	}
+
+	// 2. A wave: the title card, then the HUD; shots at the monsters score with popups and count the kills
+	[Fact]
+	public void Wave_TitleCardHudAndKillsScore()
+	{
+		string output = Game.Play(ToContinue + "wait 3\nscreen\nwait 3\nscreen\n" + Sweep(4, true) + "prefs enemyCountslime enemyCountnovawasp playerContinueScore0\n",
+			Continue(1, 1));
+		string[] screens = Screens(output);
+		Assert.Contains("label \"THE OUTSKIRTS\"", screens[1]);
+		Assert.Contains("label \"FARM ROAD\"", screens[1]);
+		Assert.Contains("label \"SCORE\"", screens[2]);
+		Assert.Contains("label \"X1\"", screens[2]);
+		Assert.Contains("button \"PAUSE\"", screens[2]);
+		Assert.Matches("label \"[1-9][0-9]*\" at (?!-156 )", output);
+		Assert.Matches("enemyCount(slime|novawasp) = [1-9]", output);
+		Assert.DoesNotContain("playerContinueScore0 = 0 ", output);
+	}
+
+	// 6. Wave end: resumed after the spawn lists, the wave ends; the stats screen, the save, and GO! (Return) opens wave 2
+	[Fact]
+	public void WaveEnd_StatsSaveAndGoToNextWave()
+	{
+		string home = Continue(1, 1, () =>
+		{
+			PlayerPrefs.SetFloat("playerContinueTime", 45f);
+			PlayerPrefs.SetInt("playerContinueNukes0", 1);
+		});
+		string[] screens = Screens(Game.Play(ToContinue + "wait 30\nscreen\n" +
+			"prefs playerContinue playerContinueLevel playerContinueWave playerContinueNukes0\npress Return\nwait 3\nscreen\n", home));
+		foreach (string item in new string[] { "COMPLETED!", "KILL STREAK:", "WAVE SCORE:", "HITS TAKEN:", "COINS EARNED:", "YOU HAVE" })
+		{
+			Assert.Contains("label \"" + item + "\"", screens[1]);
+		}
+		Assert.Contains("button \"GO!\"", screens[1]);
+		Assert.Contains("playerContinue = 1 ", screens[1]);
+		Assert.Contains("playerContinueLevel = 1 ", screens[1]);
+		Assert.Contains("playerContinueWave = 2 ", screens[1]);
+		Assert.Contains("playerContinueNukes0 = 1 ", screens[1]);
+		Assert.Contains("label \"MUD FLATS\"", screens[2]);
+	}
+}

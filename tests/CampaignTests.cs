@@ -114,4 +114,42 @@ public class CampaignTests
 		Assert.Contains("playerContinueNukes0 = 1 ", screens[1]);
 		Assert.Contains("label \"MUD FLATS\"", screens[2]);
 	}
+
+	// 4. Items and extras: F nitro drains the multiplier; Space, Ctrl, Shift use a nuke, a bomb, a shield;
+	// E fires the special once "SPECIAL!" popped, and it pops again after the recharge (in a boss wave, which lasts)
+	[Fact]
+	public void Items_NitroNukeBombShieldAndAbility()
+	{
+		string home = Continue(1, 5, () =>
+		{
+			PlayerPrefs.SetString("playerContinueVehicle0", "Aries");
+			PlayerPrefs.SetInt("playerContinueNukes0", 1);
+			PlayerPrefs.SetInt("playerContinueBombs0", 1);
+			PlayerPrefs.SetInt("playerContinueShields0", 1);
+			PlayerPrefs.SetInt("playerContinueMultiplier0", 2);
+			PlayerPrefs.SetInt("playerContinueMultiplierCount0", 50);
+		});
+		StringBuilder waits = new StringBuilder();
+		for (int i = 0; i < 70; i++)
+		{
+			waits.Append("wait 0.5\nscreen\n");
+		}
+		string output = Game.Play(ToContinue + "wait 6\npress Return\nwait 1\nhold A 1.5\nhold F 0.5\nprefs playerContinueMultiplier0 playerContinueMultiplierCount0\n" +
+			"hold S 1\npress Space\nwait 0.5\npress LeftControl\nwait 0.5\npress LeftShift\nwait 0.5\npress LeftAlt\nwait 0.5\n" +
+			"prefs playerContinueNukes0 playerContinueBombs0 playerContinueShields0 powerupCountnuke powerupCountbomb powerupCountshield\n" +
+			waits + "press E\nprefs ABILITY\n" + waits, home);
+		Assert.Contains("playerContinueMultiplier0 = 2 ", output);
+		Assert.Matches("playerContinueMultiplierCount0 = [1-4]?[0-9] ", output);
+		foreach (string item in new string[] { "Nukes0", "Bombs0", "Shields0" })
+		{
+			Assert.Contains("playerContinue" + item + " = 0 ", output);
+		}
+		foreach (string item in new string[] { "nuke", "bomb", "shield" })
+		{
+			Assert.Contains("powerupCount" + item + " = 1 ", output);
+		}
+		string[] halves = output.Split("ABILITY = ");
+		Assert.Contains("label \"SPECIAL!\"", halves[0]);
+		Assert.Contains("label \"SPECIAL!\"", halves[1]);
+	}
 }

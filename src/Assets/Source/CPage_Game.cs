@@ -599,7 +599,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 	{
 		if (PlayerPrefs.HasKey("powerupCount" + type) == false)
 		{
-			PlayerPrefs.SetInt("powerupCount" + type, 0);
+			PlayerPrefs.SetInt("powerupCount" + type, 1);
 		}
 		else
 		{

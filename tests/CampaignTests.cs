@@ -79,7 +79,7 @@ public class CampaignTests
 	[Fact]
 	public void Wave_TitleCardHudAndKillsScore()
 	{
-		string output = Game.Play(ToContinue + "wait 3\nscreen\nwait 3\nscreen\n" + Sweep(4, true) + "prefs enemyCountslime enemyCountnovawasp playerContinueScore0\n",
+		string output = Game.Play(ToContinue + "wait 3\nscreen\nwait 3\nscreen\n" + Sweep(6, true) + "prefs enemyCountslime enemyCountnovawasp playerContinueScore0\n",
 			Continue(1, 1));
 		string[] screens = Screens(output);
 		Assert.Contains("label \"THE OUTSKIRTS\"", screens[1]);
@@ -151,5 +151,32 @@ public class CampaignTests
 		string[] halves = output.Split("ABILITY = ");
 		Assert.Contains("label \"SPECIAL!\"", halves[0]);
 		Assert.Contains("label \"SPECIAL!\"", halves[1]);
+	}
+
+	// 5. Multiplier and high score: a kill fills the last bar to X5; passing playerHighScore saves it with "NEW HIGH SCORE!"
+	[Fact]
+	public void Multiplier_UpToFiveAndNewHighScore()
+	{
+		string home = Continue(1, 1, () =>
+		{
+			PlayerPrefs.SetInt("playerContinueMultiplier0", 4);
+			PlayerPrefs.SetInt("playerContinueMultiplierCount0", 99);
+			PlayerPrefs.SetInt("playerContinueShields0", 1);
+			PlayerPrefs.SetInt("playerContinueBombs0", 1);
+			PlayerPrefs.SetFloat("playerHighScore", 10f);
+		});
+		// Under the shield no hit takes the multiplier; the bomb kills the first slime
+		StringBuilder script = new StringBuilder(ToContinue + "wait 5\npress LeftShift\nwait 3\npress LeftControl\n");
+		for (int i = 0; i < 8; i++)
+		{
+			script.Append("wait 0.25\nscreen\n");
+		}
+		string output = Game.Play(script + "prefs playerHighScore playerContinueMultiplier0\n", home);
+		Assert.Contains("label \"MULTIPLIER UP!\\nSHOT SPEED+++++\"", output);
+		Assert.Contains("label \"X5\"", output);
+		Assert.Contains("label \"NEW HIGH SCORE!\"", output);
+		Assert.Contains("playerContinueMultiplier0 = 5 ", output);
+		Assert.Matches("playerHighScore = [1-9][0-9]+", output);
+		Assert.DoesNotContain("playerHighScore = 10 ", output);
 	}
 }

@@ -179,4 +179,28 @@ public class CampaignTests
 		Assert.Matches("playerHighScore = [1-9][0-9]+", output);
 		Assert.DoesNotContain("playerHighScore = 10 ", output);
 	}
+
+	// 8. Continue: after a quit mid-wave and after SAVE & EXIT, CONTINUE's label tells level, wave, difficulty and score,
+	// and it reopens that wave with the saved score, health and items
+	[Fact]
+	public void Continue_AfterQuitAndAfterSaveAndExit()
+	{
+		string home = Continue(1, 2, () =>
+		{
+			PlayerPrefs.SetFloat("playerContinueScore0", 500f);
+			PlayerPrefs.SetInt("playerContinueHealth0", 7);
+			PlayerPrefs.SetInt("playerContinueNukes0", 1);
+		});
+		Game.Play(ToContinue + "wait 20\n", home);
+		string[] screens = Screens(Game.Play(Game.ToMainMenu + "screen\nprefs playerContinueHealth0\nclick -452 300\nwait 7\nscreen\n" +
+			"press Escape\nwait 1\nclick -452 -275\nwait 3\npress Return\nwait 2\nscreen\nprefs playerContinue playerContinueNukes0 playerDoContinue\n", home));
+		Assert.Contains("label \"LEVEL 1 - WAVE 2 - NORMAL \\nSCORE: 500\"", screens[1]);
+		Assert.Matches("playerContinueHealth0 = [1-7] ", screens[1]);
+		Assert.Contains("label \"500\" at -156 499", screens[2]);
+		Assert.Contains("button \"CONTINUE\"", screens[3]);
+		Assert.Contains("label \"LEVEL 1 - WAVE 2 - NORMAL \\nSCORE: 500\"", screens[3]);
+		Assert.Contains("playerContinue = 1 ", screens[3]);
+		Assert.Contains("playerContinueNukes0 = 1 ", screens[3]);
+		Assert.Contains("playerDoContinue = 2 ", screens[3]);
+	}
 }

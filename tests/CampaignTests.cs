@@ -203,4 +203,45 @@ public class CampaignTests
 		Assert.Contains("playerContinueNukes0 = 1 ", screens[3]);
 		Assert.Contains("playerDoContinue = 2 ", screens[3]);
 	}
+
+	// 7. Boss wave: the intro with SKIP (Return skips), the BOSS bar, six nukes from a Virgo kill Goomaster (300, deflects
+	// plain shots), enemyCountboss1 counts it, and GO! opens level 2. With playerDoEnding set (as the level 5 boss's
+	// second form sets it) GO! shows the 3-page ending comic, then the title without CONTINUE.
+	[Fact]
+	public void Boss_SkipKillNextLevelAndEnding()
+	{
+		StringBuilder script = new StringBuilder(ToContinue + "wait 6\nscreen\npress Return\nwait 1\nscreen\nmouse 0 250\n");
+		for (int i = 0; i < 6; i++)
+		{
+			script.Append("press Space\nwait 1\n");
+		}
+		script.Append("wait 16\nscreen\nprefs enemyCountboss1\npress Return\nwait 3\nscreen\n");
+		Action virgo = () =>
+		{
+			PlayerPrefs.SetString("playerContinueVehicle0", "Virgo");
+			PlayerPrefs.SetInt("playerContinueNukes0", 6);
+		};
+		string[] screens = Screens(Game.Play(script + "prefs playerContinueLevel playerContinueWave\n", Continue(1, 5, virgo)));
+		Assert.Contains("button \"SKIP\"", screens[1]);
+		Assert.Contains("label \"BOSS\"", screens[2]);
+		Assert.Contains("label \"COMPLETED!\"", screens[3]);
+		Assert.Contains("label \"GOO LAGOON\"", screens[3]);
+		Assert.Contains("enemyCountboss1 = 1 ", screens[3]);
+		Assert.Contains("label \"THE CITY\"", screens[4]);
+		Assert.Contains("playerContinueLevel = 2 ", screens[4]);
+		Assert.Contains("playerContinueWave = 1 ", screens[4]);
+
+		script.Append("press Return\nwait 2\nscreen\npress Return\nwait 2\nscreen\npress Return\nwait 14\npress Return\nwait 2\nscreen\n");
+		screens = Screens(Game.Play(script + "prefs playerContinue\n", Continue(1, 5, () =>
+		{
+			virgo();
+			PlayerPrefs.SetInt("playerDoEnding", 1);
+		})));
+		Assert.StartsWith("CPage_Comic", screens[4]);
+		Assert.StartsWith("CPage_Comic", screens[6]);
+		Assert.StartsWith("CPage_Title", screens[7]);
+		Assert.Contains("button \"NEW GAME\"", screens[7]);
+		Assert.DoesNotContain("CONTINUE", screens[7]);
+		Assert.Contains("playerContinue = 2 ", screens[7]);
+	}
 }

@@ -1,0 +1,247 @@
+// Issue 6: a campaign from NEW GAME to the ending, played through the start (run/)
+using System;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+public class CampaignTests
+{
+	// A campaign saved at level L wave W on NORMAL with one Libra, as NEW GAME or a wave end leaves it
+	private static string Continue(int level, int wave, Action more = null)
+	{
+		return Game.Seed(() =>
+		{
+			PlayerPrefs.SetInt("playerGameCount", 1);
+			PlayerPrefs.SetInt("playerContinue", 1);
+			PlayerPrefs.SetInt("playerContinueLevel", level);
+			PlayerPrefs.SetInt("playerContinueWave", wave);
+			PlayerPrefs.SetInt("playerContinueDifficulty", 1);
+			PlayerPrefs.SetInt("playerContinuePlayers", 1);
+			PlayerPrefs.SetString("playerContinueVehicle0", "Libra");
+			if (more != null)
+			{
+				more();
+			}
+		});
+	}
+
+	// Main menu, then CONTINUE
+	private const string ToContinue = Game.ToMainMenu + "click -452 300\nwait 2\n";
+
+	// Holds the left button while the crosshair goes round the car (the monsters come at the car from every side)
+	private static string Sweep(int rounds, bool screens = false)
+	{
+		StringBuilder script = new StringBuilder();
+		string[] points = { "0 -150", "106 -106", "150 0", "106 106", "0 150", "-106 106", "-150 0", "-106 -106" };
+		for (int r = 0; r < rounds; r++)
+		{
+			foreach (string p in points)
+			{
+				script.Append("mouse " + p + "\nhold Mouse0 0.5\n" + (screens ? "screen\n" : ""));
+			}
+		}
+		return script.ToString();
+	}
+
+	private static string[] Screens(string output)
+	{
+		return output.Split("page: ");
+	}
+
+	// 1. NEW GAME the first time: How To Play, difficulty, garage, the intro comic, then level 1 wave 1
+	[Fact]
+	public void FirstGame_HowToPlayDifficultyGarageComicThenWaveOne()
+	{
+		StringBuilder comic = new StringBuilder();
+		for (int i = 0; i < 8; i++)
+		{
+			comic.Append("click 488 -515\nwait 1\nscreen\n");
+		}
+		string[] screens = Screens(Game.Play(Game.ToMainMenu +
+			"click -452 150\nwait 2\nscreen\n" +
+			"click 488 -515\nwait 2\nscreen\n" +
+			"click 0 150\nwait 2\nscreen\n" +
+			"click 0 -505\nwait 3\nscreen\n" + comic + "wait 2\nscreen\nprefs playerGameCount\n"));
+		Assert.Contains("button \"BACK\"", screens[1]);
+		Assert.DoesNotContain("NEW GAME", screens[1]);
+		Assert.Contains("button font-difficulty-normal", screens[2]);
+		Assert.Contains("label \"PLAYER 1\"", screens[3]);
+		Assert.Contains("label \"LIBRA\"", screens[3]);
+		Assert.StartsWith("CPage_Comic", screens[4]);
+		Assert.StartsWith("CPage_Comic", screens[11]);
+		Assert.StartsWith("CPage_Game", screens[13]);
+		Assert.Contains("label \"THE OUTSKIRTS\"", screens[13]);
+		Assert.Contains("label \"FARM ROAD\"", screens[13]);
+		Assert.Contains("playerGameCount = 1", screens[13]);
+	}
+
+	// 2. A wave: the title card, then the HUD; shots at the monsters score with popups and count the kills
+	[Fact]
+	public void Wave_TitleCardHudAndKillsScore()
+	{
+		string output = Game.Play(ToContinue + "wait 3\nscreen\nwait 3\nscreen\n" + Sweep(6, true) + "prefs enemyCountslime enemyCountnovawasp playerContinueScore0\n",
+			Continue(1, 1));
+		string[] screens = Screens(output);
+		Assert.Contains("label \"THE OUTSKIRTS\"", screens[1]);
+		Assert.Contains("label \"FARM ROAD\"", screens[1]);
+		Assert.Contains("label \"SCORE\"", screens[2]);
+		Assert.Contains("label \"X1\"", screens[2]);
+		Assert.Contains("button \"PAUSE\"", screens[2]);
+		Assert.Matches("label \"[1-9][0-9]*\" at (?!-156 )", output);
+		Assert.Matches("enemyCount(slime|novawasp) = [1-9]", output);
+		Assert.DoesNotContain("playerContinueScore0 = 0 ", output);
+	}
+
+	// 6. Wave end: resumed after the spawn lists, the wave ends; the stats screen, the save, and GO! (Return) opens wave 2
+	[Fact]
+	public void WaveEnd_StatsSaveAndGoToNextWave()
+	{
+		string home = Continue(1, 1, () =>
+		{
+			PlayerPrefs.SetFloat("playerContinueTime", 45f);
+			PlayerPrefs.SetInt("playerContinueNukes0", 1);
+		});
+		string[] screens = Screens(Game.Play(ToContinue + "wait 30\nscreen\n" +
+			"prefs playerContinue playerContinueLevel playerContinueWave playerContinueNukes0\npress Return\nwait 3\nscreen\n", home));
+		foreach (string item in new string[] { "COMPLETED!", "KILL STREAK:", "WAVE SCORE:", "HITS TAKEN:", "COINS EARNED:", "YOU HAVE" })
+		{
+			Assert.Contains("label \"" + item + "\"", screens[1]);
+		}
+		Assert.Contains("button \"GO!\"", screens[1]);
+		Assert.Contains("playerContinue = 1 ", screens[1]);
+		Assert.Contains("playerContinueLevel = 1 ", screens[1]);
+		Assert.Contains("playerContinueWave = 2 ", screens[1]);
+		Assert.Contains("playerContinueNukes0 = 1 ", screens[1]);
+		Assert.Contains("label \"MUD FLATS\"", screens[2]);
+	}
+
+	// 4. Items and extras: F nitro drains the multiplier; Space, Ctrl, Shift use a nuke, a bomb, a shield;
+	// E fires the special once "SPECIAL!" popped, and it pops again after the recharge (in a boss wave, which lasts)
+	[Fact]
+	public void Items_NitroNukeBombShieldAndAbility()
+	{
+		string home = Continue(1, 5, () =>
+		{
+			PlayerPrefs.SetString("playerContinueVehicle0", "Aries");
+			PlayerPrefs.SetInt("playerContinueNukes0", 1);
+			PlayerPrefs.SetInt("playerContinueBombs0", 1);
+			PlayerPrefs.SetInt("playerContinueShields0", 1);
+			PlayerPrefs.SetInt("playerContinueMultiplier0", 2);
+			PlayerPrefs.SetInt("playerContinueMultiplierCount0", 50);
+		});
+		StringBuilder waits = new StringBuilder();
+		for (int i = 0; i < 70; i++)
+		{
+			waits.Append("wait 0.5\nscreen\n");
+		}
+		string output = Game.Play(ToContinue + "wait 6\npress Return\nwait 1\nhold A 1.5\nhold F 0.5\nprefs playerContinueMultiplier0 playerContinueMultiplierCount0\n" +
+			"hold S 1\npress Space\nwait 0.5\npress LeftControl\nwait 0.5\npress LeftShift\nwait 0.5\npress LeftAlt\nwait 0.5\n" +
+			"prefs playerContinueNukes0 playerContinueBombs0 playerContinueShields0 powerupCountnuke powerupCountbomb powerupCountshield\n" +
+			waits + "press E\nprefs ABILITY\n" + waits, home);
+		Assert.Contains("playerContinueMultiplier0 = 2 ", output);
+		Assert.Matches("playerContinueMultiplierCount0 = [1-4]?[0-9] ", output);
+		foreach (string item in new string[] { "Nukes0", "Bombs0", "Shields0" })
+		{
+			Assert.Contains("playerContinue" + item + " = 0 ", output);
+		}
+		foreach (string item in new string[] { "nuke", "bomb", "shield" })
+		{
+			Assert.Contains("powerupCount" + item + " = 1 ", output);
+		}
+		string[] halves = output.Split("ABILITY = ");
+		Assert.Contains("label \"SPECIAL!\"", halves[0]);
+		Assert.Contains("label \"SPECIAL!\"", halves[1]);
+	}
+
+	// 5. Multiplier and high score: a kill fills the last bar to X5; passing playerHighScore saves it with "NEW HIGH SCORE!"
+	[Fact]
+	public void Multiplier_UpToFiveAndNewHighScore()
+	{
+		string home = Continue(1, 1, () =>
+		{
+			PlayerPrefs.SetInt("playerContinueMultiplier0", 4);
+			PlayerPrefs.SetInt("playerContinueMultiplierCount0", 99);
+			PlayerPrefs.SetInt("playerContinueShields0", 1);
+			PlayerPrefs.SetInt("playerContinueBombs0", 1);
+			PlayerPrefs.SetFloat("playerHighScore", 10f);
+		});
+		// Under the shield no hit takes the multiplier; the bomb kills the first slime
+		StringBuilder script = new StringBuilder(ToContinue + "wait 5\npress LeftShift\nwait 3\npress LeftControl\n");
+		for (int i = 0; i < 8; i++)
+		{
+			script.Append("wait 0.25\nscreen\n");
+		}
+		string output = Game.Play(script + "prefs playerHighScore playerContinueMultiplier0\n", home);
+		Assert.Contains("label \"MULTIPLIER UP!\\nSHOT SPEED+++++\"", output);
+		Assert.Contains("label \"X5\"", output);
+		Assert.Contains("label \"NEW HIGH SCORE!\"", output);
+		Assert.Contains("playerContinueMultiplier0 = 5 ", output);
+		Assert.Matches("playerHighScore = [1-9][0-9]+", output);
+		Assert.DoesNotContain("playerHighScore = 10 ", output);
+	}
+
+	// 8. Continue: after a quit mid-wave and after SAVE & EXIT, CONTINUE's label tells level, wave, difficulty and score,
+	// and it reopens that wave with the saved score, health and items
+	[Fact]
+	public void Continue_AfterQuitAndAfterSaveAndExit()
+	{
+		string home = Continue(1, 2, () =>
+		{
+			PlayerPrefs.SetFloat("playerContinueScore0", 500f);
+			PlayerPrefs.SetInt("playerContinueHealth0", 7);
+			PlayerPrefs.SetInt("playerContinueNukes0", 1);
+		});
+		Game.Play(ToContinue + "wait 20\n", home);
+		string[] screens = Screens(Game.Play(Game.ToMainMenu + "screen\nprefs playerContinueHealth0\nclick -452 300\nwait 7\nscreen\n" +
+			"press Escape\nwait 1\nclick -452 -275\nwait 3\npress Return\nwait 2\nscreen\nprefs playerContinue playerContinueNukes0 playerDoContinue\n", home));
+		Assert.Contains("label \"LEVEL 1 - WAVE 2 - NORMAL \\nSCORE: 500\"", screens[1]);
+		Assert.Matches("playerContinueHealth0 = [1-7] ", screens[1]);
+		Assert.Contains("label \"500\" at -156 499", screens[2]);
+		Assert.Contains("button \"CONTINUE\"", screens[3]);
+		Assert.Contains("label \"LEVEL 1 - WAVE 2 - NORMAL \\nSCORE: 500\"", screens[3]);
+		Assert.Contains("playerContinue = 1 ", screens[3]);
+		Assert.Contains("playerContinueNukes0 = 1 ", screens[3]);
+		Assert.Contains("playerDoContinue = 2 ", screens[3]);
+	}
+
+	// 7. Boss wave: the intro with SKIP (Return skips), the BOSS bar, six nukes from a Virgo kill Goomaster (300, deflects
+	// plain shots), enemyCountboss1 counts it, and GO! opens level 2. With playerDoEnding set (as the level 5 boss's
+	// second form sets it) GO! shows the 3-page ending comic, then the title without CONTINUE.
+	[Fact]
+	public void Boss_SkipKillNextLevelAndEnding()
+	{
+		StringBuilder script = new StringBuilder(ToContinue + "wait 6\nscreen\npress Return\nwait 1\nscreen\nmouse 0 250\n");
+		for (int i = 0; i < 6; i++)
+		{
+			script.Append("press Space\nwait 1\n");
+		}
+		script.Append("wait 16\nscreen\nprefs enemyCountboss1\npress Return\nwait 3\nscreen\n");
+		Action virgo = () =>
+		{
+			PlayerPrefs.SetString("playerContinueVehicle0", "Virgo");
+			PlayerPrefs.SetInt("playerContinueNukes0", 6);
+		};
+		string[] screens = Screens(Game.Play(script + "prefs playerContinueLevel playerContinueWave\n", Continue(1, 5, virgo)));
+		Assert.Contains("button \"SKIP\"", screens[1]);
+		Assert.Contains("label \"BOSS\"", screens[2]);
+		Assert.Contains("label \"COMPLETED!\"", screens[3]);
+		Assert.Contains("label \"GOO LAGOON\"", screens[3]);
+		Assert.Contains("enemyCountboss1 = 1 ", screens[3]);
+		Assert.Contains("label \"THE CITY\"", screens[4]);
+		Assert.Contains("playerContinueLevel = 2 ", screens[4]);
+		Assert.Contains("playerContinueWave = 1 ", screens[4]);
+
+		script.Append("press Return\nwait 2\nscreen\npress Return\nwait 2\nscreen\npress Return\nwait 14\npress Return\nwait 2\nscreen\n");
+		screens = Screens(Game.Play(script + "prefs playerContinue\n", Continue(1, 5, () =>
+		{
+			virgo();
+			PlayerPrefs.SetInt("playerDoEnding", 1);
+		})));
+		Assert.StartsWith("CPage_Comic", screens[4]);
+		Assert.StartsWith("CPage_Comic", screens[6]);
+		Assert.StartsWith("CPage_Title", screens[7]);
+		Assert.Contains("button \"NEW GAME\"", screens[7]);
+		Assert.DoesNotContain("CONTINUE", screens[7]);
+		Assert.Contains("playerContinue = 2 ", screens[7]);
+	}
+}

@@ -219,8 +219,12 @@ public class PlayTests
 	[Fact]
 	public void CoOp_EachPadItsCar_AGhostUntilAllAreDead()
 	{
-		// Pad 2's right stick sweeps up, right, down, left
+		// Pad 2 holds fire while the monsters reach player 1, then its right stick sweeps up, right, down, left
 		string script = "pads 2\n" + ToContinue + "wait 7\n";
+		for (int i = 0; i < 12; i++)
+		{
+			script += "wait 1\nscreen\n";
+		}
 		for (int i = 0; i < 6; i++)
 		{
 			script += "axis 2 4 0\naxis 2 5 1\nwait 1\naxis 2 5 0\naxis 2 4 1\nwait 1\naxis 2 4 0\naxis 2 5 -1\nwait 1\naxis 2 5 0\naxis 2 4 -1\nwait 1\nscreen\n";
@@ -230,8 +234,8 @@ public class PlayTests
 		Assert.Contains(screens, s => s.Contains("label \"GRAB HEALTH\"") && s.Contains("label \"TO RESPAWN\""));
 		Assert.DoesNotContain(screens, s => s.Contains("GAME OVER"));
 		// Player 2's score, on the right, from its own stick
-		Assert.NotEqual("0", Scores(screens[5])[1]);
-		Assert.Contains("label \"PAUSED\"", screens[6]);
+		Assert.NotEqual("0", Scores(screens[17])[1]);
+		Assert.Contains("label \"PAUSED\"", screens[18]);
 
 		// Both on one health point: over when both are down
 		string screen = Game.Play("pads 2\n" + ToContinue + "wait 60\nscreen\n", SeedContinue(2, 1, 1));

@@ -244,4 +244,31 @@ public class CampaignTests
 		Assert.DoesNotContain("CONTINUE", screens[7]);
 		Assert.Contains("playerContinue = 2 ", screens[7]);
 	}
+
+	// 3. Powerups: a crate is shot open and the powerup in it taken. On PC crates fall straight down (x never changes), the
+	// first one of a game on the left half of the lane; L1W4's lane is narrow and its first powerup is a plasma crate,
+	// which a continue at 16 s (resumed at 6) drops at once. With a pad (axes stay put) the car rides down at the crate's
+	// speed from under the top, firing straight up and edging left so slowly that it stays under the crate's column until
+	// the crate breaks and the plasma falls onto it (a crate is never picked up: only shots open it, no bomb is held)
+	[Fact]
+	public void Powerup_CrateShotOpenThenWeaponTaken()
+	{
+		string home = Continue(1, 4, () =>
+		{
+			PlayerPrefs.SetFloat("playerContinueTime", 16f);
+			PlayerPrefs.SetInt("optionsControlsComputer", 2);
+			PlayerPrefs.SetInt("playerContinueShields0", 1);
+		});
+		StringBuilder script = new StringBuilder("pads 1\n" + Game.ToMainMenu + "click -452 300\nwait 0.5\n" +
+			"axis 1 5 -1\naxis 1 2 -1\naxis 1 1 1\nwait 4\naxis 1 2 0\naxis 1 1 -1\nwait 0.6\naxis 1 1 0\nwait 0.5\n" +
+			"prefs powerupCountplasma\nbutton 1 3\naxis 1 2 0.225\naxis 1 1 -0.064\n");
+		for (int i = 0; i < 26; i++)
+		{
+			script.Append("wait 0.5\nscreen\n");
+		}
+		string[] halves = Game.Play(script + "prefs powerupCountplasma\n", home).Split("powerupCountplasma = ");
+		Assert.StartsWith("(none)", halves[1]);
+		Assert.Contains("label \"PLASMA\"", halves[1]);
+		Assert.StartsWith("1 ", halves[2]);
+	}
 }

@@ -48,32 +48,7 @@ public class CampaignTests
 		return output.Split("page: ");
 	}
 
-	// 1. NEW GAME the first time: How To Play, difficulty, garage, the intro comic, then level 1 wave 1
-	[Fact]
-	public void FirstGame_HowToPlayDifficultyGarageComicThenWaveOne()
-	{
-		StringBuilder comic = new StringBuilder();
-		for (int i = 0; i < 8; i++)
-		{
-			comic.Append("click 488 -515\nwait 1\nscreen\n");
-		}
-		string[] screens = Screens(Game.Play(Game.ToMainMenu +
-			"click -452 150\nwait 2\nscreen\n" +
-			"click 488 -515\nwait 2\nscreen\n" +
-			"click 0 150\nwait 2\nscreen\n" +
-			"click 0 -505\nwait 3\nscreen\n" + comic + "wait 2\nscreen\nprefs playerGameCount\n"));
-		Assert.Contains("button \"BACK\"", screens[1]);
-		Assert.DoesNotContain("NEW GAME", screens[1]);
-		Assert.Contains("button font-difficulty-normal", screens[2]);
-		Assert.Contains("label \"PLAYER 1\"", screens[3]);
-		Assert.Contains("label \"LIBRA\"", screens[3]);
-		Assert.StartsWith("CPage_Comic", screens[4]);
-		Assert.StartsWith("CPage_Comic", screens[11]);
-		Assert.StartsWith("CPage_Game", screens[13]);
-		Assert.Contains("label \"THE OUTSKIRTS\"", screens[13]);
-		Assert.Contains("label \"FARM ROAD\"", screens[13]);
-		Assert.Contains("playerGameCount = 1", screens[13]);
-	}
+	// 1. NEW GAME the first time: MenuTests.NewGame_FirstEverGoesThroughHowToPlayAndComic plays it to level 1 wave 1
 
 	// 2. A wave: the title card, then the HUD; shots at the monsters score with popups and count the kills
 	[Fact]

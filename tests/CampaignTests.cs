@@ -205,10 +205,9 @@ public class CampaignTests
 	}
 
 	// 7. Boss wave: the intro with SKIP (Return skips), the BOSS bar, six nukes from a Virgo kill Goomaster (300, deflects
-	// plain shots), enemyCountboss1 counts it, and GO! opens level 2. With playerDoEnding set (as the level 5 boss's
-	// second form sets it) GO! shows the 3-page ending comic, then the title without CONTINUE.
+	// plain shots), enemyCountboss1 counts it, and GO! opens level 2
 	[Fact]
-	public void Boss_SkipKillNextLevelAndEnding()
+	public void Boss_SkipKillNextLevel()
 	{
 		StringBuilder script = new StringBuilder(ToContinue + "wait 6\nscreen\npress Return\nwait 1\nscreen\nmouse 0 250\n");
 		for (int i = 0; i < 6; i++)
@@ -216,12 +215,11 @@ public class CampaignTests
 			script.Append("press Space\nwait 1\n");
 		}
 		script.Append("wait 16\nscreen\nprefs enemyCountboss1\npress Return\nwait 3\nscreen\n");
-		Action virgo = () =>
+		string[] screens = Screens(Game.Play(script + "prefs playerContinueLevel playerContinueWave\n", Continue(1, 5, () =>
 		{
 			PlayerPrefs.SetString("playerContinueVehicle0", "Virgo");
 			PlayerPrefs.SetInt("playerContinueNukes0", 6);
-		};
-		string[] screens = Screens(Game.Play(script + "prefs playerContinueLevel playerContinueWave\n", Continue(1, 5, virgo)));
+		})));
 		Assert.Contains("button \"SKIP\"", screens[1]);
 		Assert.Contains("label \"BOSS\"", screens[2]);
 		Assert.Contains("label \"COMPLETED!\"", screens[3]);
@@ -230,18 +228,76 @@ public class CampaignTests
 		Assert.Contains("label \"THE CITY\"", screens[4]);
 		Assert.Contains("playerContinueLevel = 2 ", screens[4]);
 		Assert.Contains("playerContinueWave = 1 ", screens[4]);
+	}
 
-		script.Append("press Return\nwait 2\nscreen\npress Return\nwait 2\nscreen\npress Return\nwait 14\npress Return\nwait 2\nscreen\n");
-		screens = Screens(Game.Play(script + "prefs playerContinue\n", Continue(1, 5, () =>
+	// Porkyhorn's second form rises 2324 frames into the script below and sweeps along y 230 at 115 px/s, turning at
+	// x 412 and -412; a mouse line a frame keeps the crosshair where it will be when a shot from the car (0, -200, where
+	// the first form's death leaves it) gets there at about 805 px/s
+	private static string TrackBossFive(int startFrame, float seconds)
+	{
+		int lead = 2324 - startFrame;
+		int frames = (int)(seconds * 60);
+		float[] xs = new float[frames + 120];
+		bool right = true;
+		for (int f = 1; f < xs.Length; f++)
 		{
-			virgo();
-			PlayerPrefs.SetInt("playerDoEnding", 1);
+			xs[f] = xs[f - 1] + (right ? 115f : -115f) / 60f;
+			if (xs[f] >= 412f || xs[f] <= -412f)
+			{
+				right = !right;
+			}
+		}
+		StringBuilder script = new StringBuilder();
+		for (int f = 0; f < frames; f++)
+		{
+			float flight = 0.5f;
+			int k = 0;
+			for (int i = 0; i < 5; i++)
+			{
+				k = Math.Max(0, f - lead + (int)(flight * 60));
+				flight = (float)(Math.Sqrt(xs[k] * xs[k] + 430f * 430f) - 33f) / 805f;
+			}
+			k = Math.Max(0, f - lead + (int)Math.Round(flight * 60));
+			script.Append("mouse " + xs[k].ToString("F1", System.Globalization.CultureInfo.InvariantCulture) + " 230\n");
+		}
+		return script.ToString();
+	}
+
+	// 7. The level 5 boss from a saved continue at level 5 wave 5: a Virgo with six nukes, X5 shot speed, auto-fire and the
+	// run's ALL and double HEALTH boosts. The nukes kill Porkyhorn's first form before his first teleport; the crosshair then
+	// follows his second form until it dies. That sets playerDoEnding; GO! shows the 3-page ending comic, then the title
+	// without CONTINUE.
+	[Fact]
+	public void BossFive_BothFormsBeatenThenEndingAndTitle()
+	{
+		StringBuilder script = new StringBuilder(ToContinue + "wait 6\nscreen\npress Return\nwait 1\nmouse 0 250\n");
+		for (int i = 0; i < 6; i++)
+		{
+			script.Append("press Space\nwait 0.4\n");
+		}
+		// 1543 frames so far; wait till half a second before the second form
+		script.Append("wait 12.5167\n" + TrackBossFive(2294, 50) + "wait 20\nscreen\nprefs playerDoEnding enemyCountboss5\n");
+		script.Append("press Return\nwait 2\nscreen\npress Return\nwait 2\nscreen\npress Return\nwait 2\nscreen\npress Return\nwait 14\npress Return\nwait 2\nscreen\n");
+		string[] screens = Screens(Game.Play(script + "prefs playerContinue\n", Continue(5, 5, () =>
+		{
+			CryptoPlayerPrefs.SetInt("playerVehicle7", 1);
+			PlayerPrefs.SetString("playerContinueVehicle0", "Virgo");
+			PlayerPrefs.SetInt("playerContinueNukes0", 6);
+			PlayerPrefs.SetInt("playerContinueMultiplier0", 5);
+			PlayerPrefs.SetInt("playerBoost5", 1);
+			PlayerPrefs.SetInt("playerBoost6", 1);
+			PlayerPrefs.SetInt("optionsAutoFire", 0);
 		})));
-		Assert.StartsWith("CPage_Comic", screens[4]);
-		Assert.StartsWith("CPage_Comic", screens[6]);
-		Assert.StartsWith("CPage_Title", screens[7]);
-		Assert.Contains("button \"NEW GAME\"", screens[7]);
-		Assert.DoesNotContain("CONTINUE", screens[7]);
-		Assert.Contains("playerContinue = 2 ", screens[7]);
+		Assert.Contains("button \"SKIP\"", screens[1]);
+		Assert.Contains("label \"COMPLETED!\"", screens[2]);
+		Assert.Contains("label \"THE PALACE\"", screens[2]);
+		Assert.Contains("enemyCountboss5 = 1 ", screens[2]);
+		Assert.Contains("playerDoEnding = 1 ", screens[2]);
+		Assert.StartsWith("CPage_Comic", screens[3]);
+		Assert.StartsWith("CPage_Comic", screens[5]);
+		Assert.StartsWith("CPage_Title", screens[6]);
+		Assert.Contains("button \"NEW GAME\"", screens[6]);
+		Assert.DoesNotContain("CONTINUE", screens[6]);
+		Assert.Contains("playerContinue = 2 ", screens[6]);
 	}
 }

@@ -263,8 +263,8 @@ public class CampaignTests
 		return script.ToString();
 	}
 
-	// 7. The level 5 boss from a saved continue at level 5 wave 5: a Virgo with six nukes, X5 shot speed, auto-fire and the
-	// run's ALL and double HEALTH boosts. The nukes kill Porkyhorn's first form before his first teleport; the crosshair then
+	// 7. The level 5 boss from a saved continue at level 5 wave 5: the Zodiac (every trophy earned) with six nukes, X5 shot
+	// speed and auto-fire. The nukes kill Porkyhorn's first form before his first teleport; the crosshair then
 	// follows his second form until it dies. That sets playerDoEnding; GO! shows the 3-page ending comic, then the title
 	// without CONTINUE.
 	[Fact]
@@ -280,12 +280,14 @@ public class CampaignTests
 		script.Append("press Return\nwait 2\nscreen\npress Return\nwait 2\nscreen\npress Return\nwait 2\nscreen\npress Return\nwait 14\npress Return\nwait 2\nscreen\n");
 		string[] screens = Screens(Game.Play(script + "prefs playerContinue\n", Continue(5, 5, () =>
 		{
-			CryptoPlayerPrefs.SetInt("playerVehicle7", 1);
-			PlayerPrefs.SetString("playerContinueVehicle0", "Virgo");
+			for (int i = 0; i < 40; i++)
+			{
+				CryptoPlayerPrefs.SetInt("trophyLock" + i, 1);
+			}
+			CryptoPlayerPrefs.SetInt("playerVehicle8", 1);
+			PlayerPrefs.SetString("playerContinueVehicle0", "Zodiac");
 			PlayerPrefs.SetInt("playerContinueNukes0", 6);
 			PlayerPrefs.SetInt("playerContinueMultiplier0", 5);
-			PlayerPrefs.SetInt("playerBoost5", 1);
-			PlayerPrefs.SetInt("playerBoost6", 1);
 			PlayerPrefs.SetInt("optionsAutoFire", 0);
 		})));
 		Assert.Contains("button \"SKIP\"", screens[1]);

@@ -6,25 +6,6 @@ using Xunit;
 
 public class CampaignTests
 {
-	// A campaign saved at level L wave W on NORMAL with one Libra, as NEW GAME or a wave end leaves it
-	private static string Continue(int level, int wave, Action more = null)
-	{
-		return Game.Seed(() =>
-		{
-			PlayerPrefs.SetInt("playerGameCount", 1);
-			PlayerPrefs.SetInt("playerContinue", 1);
-			PlayerPrefs.SetInt("playerContinueLevel", level);
-			PlayerPrefs.SetInt("playerContinueWave", wave);
-			PlayerPrefs.SetInt("playerContinueDifficulty", 1);
-			PlayerPrefs.SetInt("playerContinuePlayers", 1);
-			PlayerPrefs.SetString("playerContinueVehicle0", "Libra");
-			if (more != null)
-			{
-				more();
-			}
-		});
-	}
-
 	// Main menu, then CONTINUE
 	private const string ToContinue = Game.ToMainMenu + "click -452 300\nwait 2\n";
 
@@ -55,7 +36,7 @@ public class CampaignTests
 	public void Wave_TitleCardHudAndKillsScore()
 	{
 		string output = Game.Play(ToContinue + "wait 3\nscreen\nwait 3\nscreen\n" + Sweep(6, true) + "prefs enemyCountslime enemyCountnovawasp playerContinueScore0\n",
-			Continue(1, 1));
+			Game.Continue(1, 1));
 		string[] screens = Screens(output);
 		Assert.Contains("label \"THE OUTSKIRTS\"", screens[1]);
 		Assert.Contains("label \"FARM ROAD\"", screens[1]);
@@ -71,7 +52,7 @@ public class CampaignTests
 	[Fact]
 	public void WaveEnd_StatsSaveAndGoToNextWave()
 	{
-		string home = Continue(1, 1, () =>
+		string home = Game.Continue(1, 1, () =>
 		{
 			PlayerPrefs.SetFloat("playerContinueTime", 45f);
 			PlayerPrefs.SetInt("playerContinueNukes0", 1);
@@ -95,7 +76,7 @@ public class CampaignTests
 	[Fact]
 	public void Items_NitroNukeBombShieldAndAbility()
 	{
-		string home = Continue(1, 5, () =>
+		string home = Game.Continue(1, 5, () =>
 		{
 			PlayerPrefs.SetString("playerContinueVehicle0", "Aries");
 			PlayerPrefs.SetInt("playerContinueNukes0", 1);
@@ -132,7 +113,7 @@ public class CampaignTests
 	[Fact]
 	public void Multiplier_UpToFiveAndNewHighScore()
 	{
-		string home = Continue(1, 1, () =>
+		string home = Game.Continue(1, 1, () =>
 		{
 			PlayerPrefs.SetInt("playerContinueMultiplier0", 4);
 			PlayerPrefs.SetInt("playerContinueMultiplierCount0", 99);
@@ -160,7 +141,7 @@ public class CampaignTests
 	[Fact]
 	public void Continue_AfterQuitAndAfterSaveAndExit()
 	{
-		string home = Continue(1, 2, () =>
+		string home = Game.Continue(1, 2, () =>
 		{
 			PlayerPrefs.SetFloat("playerContinueScore0", 500f);
 			PlayerPrefs.SetInt("playerContinueHealth0", 7);
@@ -190,7 +171,7 @@ public class CampaignTests
 			script.Append("press Space\nwait 1\n");
 		}
 		script.Append("wait 16\nscreen\nprefs enemyCountboss1\npress Return\nwait 3\nscreen\n");
-		string[] screens = Screens(Game.Play(script + "prefs playerContinueLevel playerContinueWave\n", Continue(1, 5, () =>
+		string[] screens = Screens(Game.Play(script + "prefs playerContinueLevel playerContinueWave\n", Game.Continue(1, 5, () =>
 		{
 			PlayerPrefs.SetString("playerContinueVehicle0", "Virgo");
 			PlayerPrefs.SetInt("playerContinueNukes0", 6);
@@ -253,7 +234,7 @@ public class CampaignTests
 		// 1543 frames so far; wait till half a second before the second form
 		script.Append("wait 12.5167\n" + TrackBossFive(2294, 50) + "wait 20\nscreen\nprefs playerDoEnding enemyCountboss5\n");
 		script.Append("press Return\nwait 2\nscreen\npress Return\nwait 2\nscreen\npress Return\nwait 2\nscreen\npress Return\nwait 14\npress Return\nwait 2\nscreen\n");
-		string[] screens = Screens(Game.Play(script + "prefs playerContinue\n", Continue(5, 5, () =>
+		string[] screens = Screens(Game.Play(script + "prefs playerContinue\n", Game.Continue(5, 5, () =>
 		{
 			for (int i = 0; i < 40; i++)
 			{
@@ -286,7 +267,7 @@ public class CampaignTests
 	[Fact]
 	public void Powerup_CrateShotOpenThenWeaponTaken()
 	{
-		string home = Continue(1, 4, () =>
+		string home = Game.Continue(1, 4, () =>
 		{
 			PlayerPrefs.SetFloat("playerContinueTime", 16f);
 			PlayerPrefs.SetInt("optionsControlsComputer", 2);

@@ -2,6 +2,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using UnityEngine;
 
 public static class Game
 {
@@ -50,6 +51,25 @@ public static class Game
 			}
 			return screen;
 		}
+	}
+
+	// A campaign saved at level L wave W on NORMAL with one Libra, as NEW GAME or a wave end leaves it
+	public static string Continue(int level, int wave, Action more = null)
+	{
+		return Game.Seed(() =>
+		{
+			PlayerPrefs.SetInt("playerGameCount", 1);
+			PlayerPrefs.SetInt("playerContinue", 1);
+			PlayerPrefs.SetInt("playerContinueLevel", level);
+			PlayerPrefs.SetInt("playerContinueWave", wave);
+			PlayerPrefs.SetInt("playerContinueDifficulty", 1);
+			PlayerPrefs.SetInt("playerContinuePlayers", 1);
+			PlayerPrefs.SetString("playerContinueVehicle0", "Libra");
+			if (more != null)
+			{
+				more();
+			}
+		});
 	}
 
 	// From the start to the main menu: the logo plays, Return on the title splash

@@ -11,13 +11,8 @@ public class PlayTests
 	// A campaign saved at level 1 wave 2 for `players` players, with these health counts (0 is full)
 	private static string SeedContinue(int players, int health0, int health1 = 0, int nukes0 = 0, int nukeKills = 0)
 	{
-		return Game.Seed(() =>
+		return Game.Continue(1, 2, () =>
 		{
-			PlayerPrefs.SetInt("playerGameCount", 1);
-			PlayerPrefs.SetInt("playerContinue", 1);
-			PlayerPrefs.SetInt("playerContinueLevel", 1);
-			PlayerPrefs.SetInt("playerContinueWave", 2);
-			PlayerPrefs.SetInt("playerContinueDifficulty", 1);
 			PlayerPrefs.SetInt("playerContinuePlayers", players);
 			PlayerPrefs.SetInt("playerContinueHealth0", health0);
 			PlayerPrefs.SetInt("playerContinueHealth1", health1);

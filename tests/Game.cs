@@ -22,9 +22,17 @@ public static class Game
 		}
 	}
 
+	// The homes of this test run, gone when it ends
+	private static readonly string _homes = Path.Combine(Path.GetTempPath(), "drivetohell-" + Guid.NewGuid().ToString("N"));
+
+	static Game()
+	{
+		AppDomain.CurrentDomain.ProcessExit += (sender, e) => { if (Directory.Exists(_homes)) Directory.Delete(_homes, true); };
+	}
+
 	public static string NewHome()
 	{
-		string home = Path.Combine(Path.GetTempPath(), "drivetohell-" + Guid.NewGuid().ToString("N"));
+		string home = Path.Combine(_homes, Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(home);
 		return home;
 	}

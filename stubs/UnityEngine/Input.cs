@@ -87,11 +87,6 @@ namespace UnityEngine
 			return _held.Contains(Canonical(name));
 		}
 
-		public static bool GetKeyDown(KeyCode key)
-		{
-			return IsDown(key.ToString());
-		}
-
 		public static bool GetKeyDown(string name)
 		{
 			return IsDown(Canonical(name));

@@ -222,7 +222,7 @@ public class CampaignTests
 	// 7. The level 5 boss from a saved continue at level 5 wave 5: the Zodiac (every trophy earned) with six nukes, X5 shot
 	// speed and auto-fire. The nukes kill Porkyhorn's first form before his first teleport; the crosshair then
 	// follows his second form until it dies. That sets playerDoEnding; GO! shows the 3-page ending comic, then the title
-	// without CONTINUE.
+	// without CONTINUE, where EXTRAS now has ENDING, which plays that comic again and goes back to the title.
 	[Fact]
 	public void BossFive_BothFormsBeatenThenEndingAndTitle()
 	{
@@ -234,7 +234,8 @@ public class CampaignTests
 		// 1543 frames so far; wait till half a second before the second form
 		script.Append("wait 12.5167\n" + TrackBossFive(2294, 50) + "wait 20\nscreen\nprefs playerDoEnding enemyCountboss5\n");
 		script.Append("press Return\nwait 2\nscreen\npress Return\nwait 2\nscreen\npress Return\nwait 2\nscreen\npress Return\nwait 14\npress Return\nwait 2\nscreen\n");
-		string[] screens = Screens(Game.Play(script + "prefs playerContinue\n", Game.Continue(5, 5, () =>
+		script.Append("prefs playerContinue\nclick -440 0\nwait 1\nscreen\nclick -440 -300\nwait 2\nscreen\npress Return\nwait 1\npress Return\nwait 1\npress Return\nwait 5\nscreen\n");
+		string[] screens = Screens(Game.Play(script.ToString(), Game.Continue(5, 5, () =>
 		{
 			for (int i = 0; i < 40; i++)
 			{
@@ -257,6 +258,9 @@ public class CampaignTests
 		Assert.Contains("button \"NEW GAME\"", screens[6]);
 		Assert.DoesNotContain("CONTINUE", screens[6]);
 		Assert.Contains("playerContinue = 2 ", screens[6]);
+		Assert.Contains("button \"ENDING\" at -452 -300", screens[7]);
+		Assert.StartsWith("CPage_Comic", screens[8]);
+		Assert.StartsWith("CPage_Title", screens[9]);
 	}
 
 	// 3. Powerups: a crate is shot open and the powerup in it taken. On PC crates fall straight down (x never changes), the

@@ -172,7 +172,7 @@ public class MenuTests
 		Assert.DoesNotContain("KILLED", s[2]);
 	}
 
-	// Bronze is unlocked; Gassed (page 2) is 7 of 25 on its way
+	// Bronze is unlocked; Gassed (page 2) is 7 of 25 on its way; a second visit lists each trophy once
 	[Fact]
 	public void Extras_TrophiesShowNameDescriptionAndProgress()
 	{
@@ -181,9 +181,11 @@ public class MenuTests
 			CryptoPlayerPrefs.SetInt("trophyLock0", 1);
 			CryptoPlayerPrefs.SetInt("trophyCount30", 7);
 		});
-		string[] s = Screens(Game.ToMainMenu + "click -440 0\nwait 1\nclick -440 -150\nwait 1\nclick -220 110\nwait 0.5\nscreen\n" +
+		string[] s = Screens(Game.ToMainMenu + "click -440 0\nwait 1\nclick -440 -150\nwait 1\npress Escape\nwait 1\nclick -440 -150\nwait 1\n" +
+			"click -220 110\nwait 0.5\nscreen\n" +
 			"click 502 -530\nwait 1\nclick -220 -110\nwait 0.5\nscreen\n", home);
 		Assert.Contains("label \"BRONZE\"", s[0]);
+		Assert.Single(s[0].Split('\n'), line => line.StartsWith("button trophy-bronze "));
 		Assert.Contains("label \"BEAT THE GAME ON NORMAL\"", s[0]);
 		Assert.Contains("label \"GASSED\"", s[1]);
 		Assert.Contains("label \"KILL 25 MONSTERS WITH GAS BLASTS  (7/25)\"", s[1]);
@@ -268,13 +270,17 @@ public class MenuTests
 		}
 	}
 
-	// Level 1 opens once its boss has been beaten, then the garage and survival; level 2 stays locked
+	// Level 1 opens once its boss has been beaten, then the garage and survival with the car picked there; level 2 stays locked
 	[Fact]
 	public void Survival_LockedUntilTheBossIsBeaten()
 	{
-		string home = Game.Seed(() => { PlayerPrefs.SetInt("enemyCountboss1", 1); });
+		string home = Game.Seed(() =>
+		{
+			PlayerPrefs.SetInt("enemyCountboss1", 1);
+			CryptoPlayerPrefs.SetInt("playerVehicle1", 1);
+		});
 		string[] s = Screens(Game.ToMainMenu + "click -440 75\nwait 1\nscreen\nclick 0 90\nwait 1\nscreen\nclick 0 225\nwait 1\nscreen\n" +
-			"click 0 -505\nwait 3\nscreen\nprefs playerDoSurvival playerSurvivalLevel playerContinue\n", home);
+			"click 502 -530\nwait 0.6\nclick 0 -505\nwait 3\nscreen\nprefs playerDoSurvival playerSurvivalLevel playerContinue playerContinueVehicle0\n", home);
 		Assert.Contains("label \"NO TIME SET\"", s[0]);
 		Assert.Contains("button font-difficulty-locked at 0 90", s[0]);
 		Assert.DoesNotContain("button font-difficulty-locked at 0 225", s[0]);
@@ -285,6 +291,7 @@ public class MenuTests
 		Assert.Contains("label \"SURVIVAL\"", s[3]);
 		Assert.Contains("playerSurvivalLevel = 1 |", s[3]);
 		Assert.Contains("playerContinue = 2 |", s[3]);
+		Assert.Contains("playerContinueVehicle0 = Aries |", s[3]);
 	}
 
 	[Fact]

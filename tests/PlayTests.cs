@@ -167,7 +167,7 @@ public class PlayTests
 		{
 			script += "wait 0.1\nscreen\n";
 		}
-		script += "prefs playerSurvivalTime1\nwait 180\nscreen\nclick 0 20\nwait 3\nscreen\n";
+		script += "prefs playerSurvivalTime1\nwait 180\nscreen\nprefs playerSurvivalTime1\nclick 0 20\nwait 3\nscreen\n";
 		string[] screens = Screens(Game.Play(script, home));
 		Assert.Contains("label \"SURVIVAL\"", screens[0]);
 		Assert.Contains(screens, s => s.Contains("label \"NEW BEST TIME!\""));
@@ -175,8 +175,10 @@ public class PlayTests
 		Assert.Equal(new string[] { "0:06" }, Scores(screens[30].Replace("\"TIME\"", "\"SCORE\"")));
 		float best = float.Parse(screens[30].Split("playerSurvivalTime1 = ")[1].Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture);
 		Assert.InRange(best, 6f, 7f);
-		// Death: the time and the best, RESTART plays the level again
+		// Death: the time and the best, which stops there though GAME OVER stays a while; RESTART plays the level again
 		Assert.Contains("label \"CURRENT TIME\"", screens[31]);
+		System.TimeSpan survived = System.TimeSpan.FromSeconds(float.Parse(screens[31].Split("playerSurvivalTime1 = ")[1].Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture));
+		Assert.Contains(string.Format("label \"{0}:{1:D2}\" at 150", survived.Minutes, survived.Seconds), screens[31]);
 		Assert.Contains("label \"BEST TIME\"", screens[31]);
 		Assert.Contains("button \"RESTART\"", screens[31]);
 		Assert.Contains("label \"SURVIVAL\"", screens[32]);

@@ -94,6 +94,9 @@ public class CPanelTrophies
 	public void Fill()
 	{
 		// LISTS
+		_trophiesButtons = new List<FButton>();
+		_trophiesContainerList1.RemoveAllChildren();
+		_trophiesContainerList2.RemoveAllChildren();
 		_menuNav1 = new List<List<FButton>>();
 		_menuNav1.Add(new List<FButton>());
 		_menuNav1.Add(new List<FButton>());

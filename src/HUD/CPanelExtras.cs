@@ -14,6 +14,7 @@ public class CPanelExtras
 	private FButton _extrasEnemiesButton = new FButton("hud-button-blank");
 	private FButton _extrasTrophiesButton = new FButton("hud-button-blank");
 	private FButton _extrasComic1Button = new FButton("hud-button-blank");
+	private FButton _extrasComic2Button;
 	private FButton _extrasCreditsButton = new FButton("hud-button-blank");
 	public List<List<FButton>> _menuNav = new List<List<FButton>>();
 	public Vector2 _menuNavActive = new Vector2(0, 1);
@@ -44,7 +45,11 @@ public class CPanelExtras
 		_extrasEnemiesButton = _cmenu.BuildMenuButton(_extrasEnemiesButton, -50 + addPadding, Main.instance.languageManager.GetTextValue("Extras.Monsters").ToUpper(), HandleExtrasEnemiesButtonRelease);
 		_extrasTrophiesButton = _cmenu.BuildMenuButton(_extrasTrophiesButton, -150 + addPadding, Main.instance.languageManager.GetTextValue("Extras.Trophies").ToUpper(), HandleExtrasTrophiesButtonRelease);
 		_extrasComic1Button = _cmenu.BuildMenuButton(_extrasComic1Button, -250 + addPadding, "STORY", HandleExtrasComic1ButtonRelease);
-		_extrasCreditsButton = _cmenu.BuildMenuButton(_extrasCreditsButton, -350 + addPadding, "CREDITS", HandleExtrasCreditsButtonRelease);
+		if (addPadding > 0)
+		{
+			_extrasComic2Button = _cmenu.BuildMenuButton(new FButton("hud-button-blank"), -350 + addPadding, "ENDING", HandleExtrasComic2ButtonRelease);
+		}
+		_extrasCreditsButton = _cmenu.BuildMenuButton(_extrasCreditsButton, -350 - addPadding, "CREDITS", HandleExtrasCreditsButtonRelease);
 
 		_extrasContainer.x = Main._gutterWidth;
 		Main._stage.AddChild(_extrasContainer);
@@ -61,6 +66,10 @@ public class CPanelExtras
 		_menuNav[0].Add(_extrasEnemiesButton);
 		_menuNav[0].Add(_extrasTrophiesButton);
 		_menuNav[0].Add(_extrasComic1Button);
+		if (_extrasComic2Button != null)
+		{
+			_menuNav[0].Add(_extrasComic2Button);
+		}
 		_menuNav[0].Add(_extrasCreditsButton);
 	}
 
@@ -78,6 +87,10 @@ public class CPanelExtras
 		_extrasContainer.AddChild(_extrasEnemiesButton);
 		_extrasContainer.AddChild(_extrasTrophiesButton);
 		_extrasContainer.AddChild(_extrasComic1Button);
+		if (_extrasComic2Button != null)
+		{
+			_extrasContainer.AddChild(_extrasComic2Button);
+		}
 		_extrasContainer.AddChild(_extrasCreditsButton);
 	}
 

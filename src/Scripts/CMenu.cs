@@ -1235,17 +1235,21 @@ public class CMenu
 			}
 			_cpanelBoost.SetBoosts ();
 			var vehicle1 = new CVehicle (_cpanelGarage._garageCarsList [_cpanelGarage._garageCurrent]._type, true);
+			PlayerPrefs.SetString ("playerContinueVehicle0", vehicle1._type);
 			CVehicle vehicle2 = null;
 			CVehicle vehicle3 = null;
 			CVehicle vehicle4 = null;
 			if (_tempPlayers >= 2) {
 				vehicle2 = new CVehicle (_cpanelGarage2._garageCarsList [_cpanelGarage2._garageCurrent]._type, true);
+				PlayerPrefs.SetString ("playerContinueVehicle1", vehicle2._type);
 			} 
 			if (_tempPlayers >= 3) {
 				vehicle3 = new CVehicle (_cpanelGarage3._garageCarsList [_cpanelGarage3._garageCurrent]._type, true);
+				PlayerPrefs.SetString ("playerContinueVehicle2", vehicle3._type);
 			} 
 			if (_tempPlayers >= 4) {
 				vehicle4 = new CVehicle (_cpanelGarage4._garageCarsList [_cpanelGarage4._garageCurrent]._type, true);
+				PlayerPrefs.SetString ("playerContinueVehicle3", vehicle4._type);
 			}
 			if (_cpanelSurvival._survivalMenu) {
 				PlayerPrefs.SetInt ("playerHighSurvivalPop", 0);
@@ -1254,18 +1258,14 @@ public class CMenu
 				PlayerPrefs.SetInt ("playerSurvivalPlayers", _tempPlayers);
 			} else {
 				PlayerPrefs.SetInt ("playerContinueHealth0", vehicle1._health);
-				PlayerPrefs.SetString ("playerContinueVehicle0", vehicle1._type);
 				if (_tempPlayers >= 2) {
 					PlayerPrefs.SetInt ("playerContinueHealth1", vehicle2._health);
-					PlayerPrefs.SetString ("playerContinueVehicle1", vehicle2._type);
 				} 
 				if (_tempPlayers >= 3) {
 					PlayerPrefs.SetInt ("playerContinueHealth2", vehicle3._health);
-					PlayerPrefs.SetString ("playerContinueVehicle2", vehicle3._type);
 				} 
 				if (_tempPlayers >= 4) {
 					PlayerPrefs.SetInt ("playerContinueHealth3", vehicle4._health);
-					PlayerPrefs.SetString ("playerContinueVehicle3", vehicle4._type);
 				}
 				PlayerPrefs.SetInt ("playerHighScorePop", 0);
 				PlayerPrefs.SetInt ("playerContinue", 1);

@@ -685,7 +685,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 
             if (!_gameplayPaused)
             {
-                if (_isSurvival)
+                if (_isSurvival && !CPlayer_IsDead())
                 {
                     _survivalTimer += Time.deltaTime;
 

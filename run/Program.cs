@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 public static class Program
@@ -124,6 +125,9 @@ public static class Program
 		Frames(1);
 	}
 
+	// The sounds printed by an earlier screen
+	private static int _soundsSeen;
+
 	// What a player would see: the page, the visible labels and buttons top to bottom, the sound
 	private static void Screen_Print(TextWriter screen)
 	{
@@ -147,6 +151,9 @@ public static class Program
 
 		screen.WriteLine("music: " + (FSoundManager.musicName == "" ? "none" : FSoundManager.musicName) +
 			" | sound " + (FSoundManager.isSoundMuted ? "muted" : "on") + " | music " + (FSoundManager.isMusicMuted ? "muted" : "on"));
+		List<string> sounds = FSoundManager.soundsPlayed.GetRange(_soundsSeen, FSoundManager.soundsPlayed.Count - _soundsSeen);
+		_soundsSeen = FSoundManager.soundsPlayed.Count;
+		screen.WriteLine("sounds: " + (sounds.Count == 0 ? "none" : string.Join(", ", sounds.Distinct())));
 		screen.Flush();
 	}
 
@@ -159,6 +166,12 @@ public static class Program
 		}
 
 		Vector2 p = node.LocalToGlobal(new Vector2(0, 0));
+		if (node is FButton)
+		{
+			// A button where a click presses it: the middle of its sprite
+			Rect r = ((FButton)node).sprite.localRect;
+			p = ((FButton)node).sprite.LocalToGlobal(new Vector2(r.x + r.width / 2, r.y + r.height / 2));
+		}
 		bool onScreen = Math.Abs(p.x) <= Futile.screen.halfWidth && Math.Abs(p.y) <= Futile.screen.halfHeight;
 		if (node is FButton)
 		{

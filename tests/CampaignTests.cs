@@ -71,7 +71,7 @@ public class CampaignTests
 		Assert.Contains("label \"MUD FLATS\"", screens[2]);
 	}
 
-	// 4. Items and extras: F nitro drains the multiplier; Space, Ctrl, Shift use a nuke, a bomb, a shield;
+	// 4. Items and extras: F nitro drains the multiplier; Space, Ctrl, Shift use a nuke, a bomb, a shield; Alt honks;
 	// E fires the special once "SPECIAL!" popped, and it pops again after the recharge (in a boss wave, which lasts)
 	[Fact]
 	public void Items_NitroNukeBombShieldAndAbility()
@@ -104,6 +104,7 @@ public class CampaignTests
 		{
 			Assert.Contains("powerupCount" + item + " = 1 ", output);
 		}
+		Assert.Matches("sounds: .*FX/horn-1", output);
 		string[] halves = output.Split("ABILITY = ");
 		Assert.Contains("label \"SPECIAL!\"", halves[0]);
 		Assert.Contains("label \"SPECIAL!\"", halves[1]);
@@ -234,7 +235,7 @@ public class CampaignTests
 		// 1543 frames so far; wait till half a second before the second form
 		script.Append("wait 12.5167\n" + TrackBossFive(2294, 50) + "wait 20\nscreen\nprefs playerDoEnding enemyCountboss5\n");
 		script.Append("press Return\nwait 2\nscreen\npress Return\nwait 2\nscreen\npress Return\nwait 2\nscreen\npress Return\nwait 14\npress Return\nwait 2\nscreen\n");
-		script.Append("prefs playerContinue\nclick -440 0\nwait 1\nscreen\nclick -440 -300\nwait 2\nscreen\npress Return\nwait 1\npress Return\nwait 1\npress Return\nwait 5\nscreen\n");
+		script.Append("prefs playerContinue\nclick -440 0\nwait 1\nscreen\nclick -436 -300\nwait 2\nscreen\npress Return\nwait 1\npress Return\nwait 1\npress Return\nwait 5\nscreen\n");
 		string[] screens = Screens(Game.Play(script.ToString(), Game.Continue(5, 5, () =>
 		{
 			for (int i = 0; i < 40; i++)
@@ -258,7 +259,7 @@ public class CampaignTests
 		Assert.Contains("button \"NEW GAME\"", screens[6]);
 		Assert.DoesNotContain("CONTINUE", screens[6]);
 		Assert.Contains("playerContinue = 2 ", screens[6]);
-		Assert.Contains("button \"ENDING\" at -452 -300", screens[7]);
+		Assert.Contains("button \"ENDING\" at -436 -300", screens[7]);
 		Assert.StartsWith("CPage_Comic", screens[8]);
 		Assert.StartsWith("CPage_Title", screens[9]);
 	}

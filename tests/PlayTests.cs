@@ -112,8 +112,8 @@ public class PlayTests
 			click -452 -125
 			screen
 			prefs playerTime", SeedContinue(1, 0)));
-		string before = screens[0].Substring(0, screens[0].IndexOf("playerTime"));
-		string after = screens[1].Substring(0, screens[1].IndexOf("playerTime"));
+		string before = screens[0].Substring(0, screens[0].IndexOf("sounds: "));
+		string after = screens[1].Substring(0, screens[1].IndexOf("sounds: "));
 		Assert.Equal(before, after);
 		float played = float.Parse(screens[1].Split("playerTime = ")[1].Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture);
 		Assert.InRange(played, 5f, 8f);

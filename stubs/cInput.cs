@@ -75,7 +75,7 @@ public static class cInput
 					return true;
 				}
 			}
-			else if (KeyDown(input))
+			else if (UnityEngine.Input.GetKeyDown(input))
 			{
 				return true;
 			}
@@ -126,33 +126,9 @@ public static class cInput
 			float half = input.EndsWith("+", StringComparison.Ordinal) ? axis : -axis;
 			return Math.Max(0f, Math.Min(1f, half));
 		}
-		return KeyHeld(input) ? 1f : 0f;
+		return UnityEngine.Input.GetKey(input) ? 1f : 0f;
 	}
 
-	// A name the Input stand-in doesn't know is simply never held
-	private static bool KeyHeld(string input)
-	{
-		try
-		{
-			return UnityEngine.Input.GetKey(input);
-		}
-		catch (ArgumentException)
-		{
-			return false;
-		}
-	}
-
-	private static bool KeyDown(string input)
-	{
-		try
-		{
-			return UnityEngine.Input.GetKeyDown(input);
-		}
-		catch (ArgumentException)
-		{
-			return false;
-		}
-	}
 
 	internal static IEnumerable<string> BoundAxisHalves()
 	{
@@ -175,11 +151,11 @@ internal sealed class cInputSampler : UnityEngine.MonoBehaviour
 {
 	private Dictionary<string, float> _current = new Dictionary<string, float>();
 	private Dictionary<string, float> _previous = new Dictionary<string, float>();
-	private float _currentTime = float.NaN;
+	private double _currentTime = double.NaN;
 
 	private void Update()
 	{
-		float now = UnityEngine.Time.time;
+		double now = UnityEngine.Time.now;
 		if (now == _currentTime)
 		{
 			return;
@@ -197,7 +173,7 @@ internal sealed class cInputSampler : UnityEngine.MonoBehaviour
 	// The input's value in the frame before this one (0 if not known)
 	public float PreviousValue(string input)
 	{
-		Dictionary<string, float> values = UnityEngine.Time.time == _currentTime ? _previous : _current;
+		Dictionary<string, float> values = UnityEngine.Time.now == _currentTime ? _previous : _current;
 		float value;
 		return values.TryGetValue(input, out value) ? value : 0f;
 	}

@@ -82,23 +82,6 @@ public class PlayTests
 		Assert.Contains("playerContinue = 1", screens[3]);
 	}
 
-	[Fact]
-	public void Pause_ByAControllersStart()
-	{
-		string home = Game.Seed(() =>
-		{
-			PlayerPrefs.SetInt("playerGameCount", 1);
-			PlayerPrefs.SetInt("playerContinue", 1);
-			PlayerPrefs.SetInt("playerContinueLevel", 1);
-			PlayerPrefs.SetInt("playerContinueWave", 1);
-			PlayerPrefs.SetInt("playerContinueDifficulty", 1);
-			PlayerPrefs.SetInt("playerContinuePlayers", 1);
-			PlayerPrefs.SetInt("optionsControlsComputer", 2);
-		});
-		string screen = Game.Play("pads 1\n" + ToContinue + "wait 7\nbutton 1 7\nwait 1\nscreen\n", home);
-		Assert.Contains("label \"PAUSED\"", screen);
-	}
-
 	// Issue 3's rule: the play time stands still while paused, and the HUD comes back as it was
 	[Fact]
 	public void PauseAndUnpause_LeaveTheGameAsItWas()

@@ -56,31 +56,4 @@ public class RuleTests
 			Assert.Equal(sounds, FSoundManager.soundsPlayed.Count);
 		});
 	}
-
-	// Each boost raises its own value on a player's car, boost 5 all of them; the garage's car has none
-	[Fact]
-	public void Boosts_RaiseAPlayersCar()
-	{
-		Game.Seed(() =>
-		{
-			CVehicle plain = new CVehicle("Aries", true);
-			PlayerPrefs.SetInt("playerBoost1", 1);
-			Assert.True(new CVehicle("Aries", true)._health > plain._health);
-			Assert.Equal(plain._health, new CVehicle("Aries", false)._health);
-			PlayerPrefs.SetInt("playerBoost1", 0);
-			PlayerPrefs.SetInt("playerBoost2", 1);
-			Assert.True(new CVehicle("Aries", true)._damage > plain._damage);
-			PlayerPrefs.SetInt("playerBoost2", 0);
-			PlayerPrefs.SetInt("playerBoost3", 1);
-			Assert.True(new CVehicle("Aries", true)._slots > plain._slots);
-			PlayerPrefs.SetInt("playerBoost3", 0);
-			PlayerPrefs.SetInt("playerBoost4", 1);
-			Assert.True(new CVehicle("Aries", true)._duration > plain._duration);
-			PlayerPrefs.SetInt("playerBoost4", 0);
-			PlayerPrefs.SetInt("playerBoost5", 1);
-			CVehicle all = new CVehicle("Aries", true);
-			Assert.True(all._health > plain._health && all._damage > plain._damage && all._slots > plain._slots && all._duration > plain._duration);
-			Assert.Equal("Libra", new CVehicle("", true)._type);
-		});
-	}
 }

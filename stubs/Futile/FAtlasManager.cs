@@ -26,28 +26,22 @@ public class FAtlasManager
 	internal static FAtlasManager _fallback = new FAtlasManager();
 
 	private Dictionary<string, FAtlasElement> _elements = new Dictionary<string, FAtlasElement>();
-	private HashSet<string> _atlases = new HashSet<string>();
-	private Dictionary<string, string> _fonts = new Dictionary<string, string>();
 
 	internal FAtlasManager()
 	{
 	}
 
-	// Loading an atlas already loaded does nothing more.
+	// There is no art to load or unload.
 	public void LoadAtlas(string atlasPath)
 	{
-		_atlases.Add(atlasPath);
 	}
 
-	// Unloading an atlas never loaded is harmless.
 	public void UnloadAtlas(string atlasPath)
 	{
-		_atlases.Remove(atlasPath);
 	}
 
 	public void LoadFont(string name, string elementName, string configPath, float offsetX, float offsetY)
 	{
-		_fonts[name] = elementName;
 	}
 
 	// The same element object for the same name, every time.

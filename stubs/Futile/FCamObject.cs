@@ -7,7 +7,6 @@ using UnityEngine;
 public class FCamObject : FContainer
 {
 	private float _shakeMagnitude;
-	private float _shakeDuration;
 	private float _shakeTimeLeft;
 
 	public FCamObject()
@@ -15,11 +14,10 @@ public class FCamObject : FContainer
 	}
 
 	// For `duration` seconds each frame (while this is on the stage) the stage is offset at random within
-	// ±magnitude points, less as the time runs out; then it is back at 0,0.
+	// ±magnitude points; then it is back at 0,0.
 	public void shake(float magnitude, float duration)
 	{
 		_shakeMagnitude = Math.Abs(magnitude);
-		_shakeDuration = duration;
 		_shakeTimeLeft = duration;
 	}
 
@@ -33,9 +31,8 @@ public class FCamObject : FContainer
 			{
 				if (_shakeTimeLeft > 0f)
 				{
-					float reach = _shakeMagnitude * _shakeTimeLeft / _shakeDuration;
-					shakenStage.x = UnityEngine.Random.Range(-reach, reach);
-					shakenStage.y = UnityEngine.Random.Range(-reach, reach);
+					shakenStage.x = UnityEngine.Random.Range(-_shakeMagnitude, _shakeMagnitude);
+					shakenStage.y = UnityEngine.Random.Range(-_shakeMagnitude, _shakeMagnitude);
 				}
 				else
 				{

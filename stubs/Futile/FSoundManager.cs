@@ -1,5 +1,5 @@
 // Stand-in for Futile (2D framework; drawing not rebuilt, scene graph kept): FSoundManager. Sound is a device
-// and nothing is played: it keeps what would play, the music's name, the loops per player and slot, and the mutes.
+// and nothing is played: it keeps what would play, the music's name, and the mutes.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -13,9 +13,6 @@ public static class FSoundManager
 
 	// Every sound that would have played, in order.
 	public static List<string> soundsPlayed = new List<string>();
-
-	// Looping sounds by player, then by slot.
-	private static Dictionary<int, Dictionary<int, string>> _loops = new Dictionary<int, Dictionary<int, string>>();
 
 	public static void PlaySound(string resourceName, float volume = 1f)
 	{
@@ -31,34 +28,17 @@ public static class FSoundManager
 		musicName = resourceName != null ? resourceName : string.Empty;
 	}
 
-	// A sound that loops in the player's slot until stopped (none starts while sound is muted).
+	// A sound that loops in the player's slot until stopped.
 	public static void PlayLoop(int player, string resourceName, float volume, int slot)
 	{
-		if (isSoundMuted)
-		{
-			return;
-		}
-		Dictionary<int, string> slots;
-		if (!_loops.TryGetValue(player, out slots))
-		{
-			slots = new Dictionary<int, string>();
-			_loops[player] = slots;
-		}
-		slots[slot] = resourceName;
 	}
 
 	public static void StopLoop(int player, int slot)
 	{
-		Dictionary<int, string> slots;
-		if (_loops.TryGetValue(player, out slots))
-		{
-			slots.Remove(slot);
-		}
 	}
 
 	public static void StopLoopAll()
 	{
-		_loops.Clear();
 	}
 
 	public static void MuteSound()

@@ -117,7 +117,6 @@ public class FutileParams
 		level.maxLength = maxLength;
 		level.displayScale = displayScale;
 		level.resourceScale = resourceScale;
-		level.resourceSuffix = resourceSuffix;
 		_resLevels.Add(level);
 	}
 }
@@ -127,7 +126,6 @@ internal class FResolutionLevel
 	public float maxLength;
 	public float displayScale;
 	public float resourceScale;
-	public string resourceSuffix;
 }
 
 // The screen in points (pixels / displayScale).

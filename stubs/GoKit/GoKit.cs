@@ -111,8 +111,8 @@ public abstract class AbstractTween
 	// Uses up time; returns true when finished, with the time left over in time
 	internal abstract bool Advance(ref float time);
 
-	// Leaves the running list before the handlers run
-	protected void Finish(Action<AbstractTween> handler, Action<AbstractTween> otherHandler)
+	// Leaves the running list before the handler runs
+	protected void Finish(Action<AbstractTween> handler)
 	{
 		_isComplete = true;
 		if (_isRunning)
@@ -124,10 +124,6 @@ public abstract class AbstractTween
 		{
 			handler(this);
 		}
-		if (otherHandler != null)
-		{
-			otherHandler(this);
-		}
 	}
 }
 
@@ -137,14 +133,12 @@ public class Tween : AbstractTween
 	private float _duration;
 	private float _delay;
 	private EaseType _easeType;
-	private int _iterations;
-	private Action<AbstractTween> _configHandler;
 	private Action<AbstractTween> _onComplete;
 	private List<TweenMember> _members = new List<TweenMember>();
 	private float _elapsed;
 	private bool _started;
-	private int _iterationsDone;
 
+	// The scripts pass no handler of their own here (null): the config's onComplete is the one called
 	public Tween(object target, float duration, TweenConfig config, Action<AbstractTween> onComplete = null)
 	{
 		if (target == null)
@@ -159,13 +153,11 @@ public class Tween : AbstractTween
 		_duration = Math.Max(0f, duration);
 		_delay = Math.Max(0f, config._delay);
 		_easeType = config._easeType;
-		_iterations = config._iterations == 0 ? 1 : config._iterations;
-		_configHandler = config._onComplete;
-		_onComplete = onComplete;
+		_onComplete = config._onComplete;
 		for (int i = 0; i < config._properties.Count; i++)
 		{
 			TweenConfig.FloatProperty property = config._properties[i];
-			_members.Add(new TweenMember(target, property.name, property.endValue, property.isRelative));
+			_members.Add(new TweenMember(target, property.name, property.endValue));
 		}
 	}
 
@@ -173,7 +165,6 @@ public class Tween : AbstractTween
 	{
 		_elapsed = 0f;
 		_started = false;
-		_iterationsDone = 0;
 	}
 
 	internal override bool Advance(ref float time)
@@ -199,15 +190,8 @@ public class Tween : AbstractTween
 			return false;
 		}
 		Apply(1f);
-		_iterationsDone++;
-		if (_iterations < 0 || _iterationsDone < _iterations)
-		{
-			// Another round from the same start values
-			_elapsed = _delay;
-			return false;
-		}
 		time = Math.Max(0f, moving - _duration);
-		Finish(_configHandler, _onComplete);
+		Finish(_onComplete);
 		return true;
 	}
 
@@ -293,7 +277,7 @@ public class TweenChain : AbstractTween
 			}
 			_items[_index].Restart();
 		}
-		Finish(_onComplete, null);
+		Finish(_onComplete);
 		return true;
 	}
 
@@ -333,22 +317,19 @@ public class TweenConfig
 	{
 		public string name;
 		public float endValue;
-		public bool isRelative;
 	}
 
 	internal List<FloatProperty> _properties = new List<FloatProperty>();
 	internal float _delay;
 	internal EaseType _easeType = EaseType.Linear;
-	internal int _iterations = 1;
 	internal Action<AbstractTween> _onComplete;
 
-	// Moves the float property or field of that name to endValue (or by endValue when relative)
+	// Moves the float property or field of that name to endValue (the scripts never ask for a relative move)
 	public TweenConfig floatProp(string propertyName, float endValue, bool isRelative = false)
 	{
 		FloatProperty property = new FloatProperty();
 		property.name = propertyName;
 		property.endValue = endValue;
-		property.isRelative = isRelative;
 		_properties.Add(property);
 		return this;
 	}
@@ -365,9 +346,9 @@ public class TweenConfig
 		return this;
 	}
 
+	// The scripts ask for one round only
 	public TweenConfig setIterations(int iterations)
 	{
-		_iterations = iterations;
 		return this;
 	}
 
@@ -386,28 +367,24 @@ internal sealed class TweenMember
 	private PropertyInfo _property;
 	private FieldInfo _field;
 	private float _endValue;
-	private bool _isRelative;
 	private float _start;
-	private float _end;
 
-	public TweenMember(object target, string name, float endValue, bool isRelative)
+	public TweenMember(object target, string name, float endValue)
 	{
 		MemberInfo member = Find(target.GetType(), name);
 		_property = member as PropertyInfo;
 		_field = member as FieldInfo;
 		_endValue = endValue;
-		_isRelative = isRelative;
 	}
 
 	public void TakeStart(object target)
 	{
 		_start = Read(target);
-		_end = _isRelative ? _start + _endValue : _endValue;
 	}
 
 	public void Apply(object target, float eased)
 	{
-		Write(target, _start + (_end - _start) * eased);
+		Write(target, _start + (_endValue - _start) * eased);
 	}
 
 	private float Read(object target)

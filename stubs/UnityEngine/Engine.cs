@@ -119,11 +119,6 @@ namespace UnityEngine
 
 		public static float deltaTime { get; private set; } = 1f / 60f;
 
-		public static float time
-		{
-			get { return (float)now; }
-		}
-
 		internal static void Advance(float seconds)
 		{
 			deltaTime = seconds;
@@ -237,7 +232,6 @@ namespace UnityEngine
 
 		public static int width { get; private set; } = 1920;
 		public static int height { get; private set; } = 1080;
-		public static bool fullScreen { get; set; }
 		public static bool showCursor { get; set; } = true;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 		public static bool autorotateToPortrait { get; set; } = true;
@@ -249,7 +243,6 @@ namespace UnityEngine
 		{
 			Screen.width = width;
 			Screen.height = height;
-			fullScreen = fullscreen;
 		}
 	}
 

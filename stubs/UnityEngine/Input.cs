@@ -7,22 +7,18 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None,
-		Backspace,
-		Tab,
 		Return,
 		Pause,
 		Escape,
 		Space,
 		BackQuote,
 		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete,
+		A, B, C, D, E, F, G, I, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
 		UpArrow, DownArrow, RightArrow, LeftArrow,
 		RightShift, LeftShift,
 		RightControl, LeftControl,
 		RightAlt, LeftAlt,
-		Mouse0, Mouse1, Mouse2
+		Mouse0, Mouse1
 	}
 
 	public enum TouchPhase

@@ -52,11 +52,6 @@ namespace UnityEngine
 		{
 			return HashCode.Combine(x, y);
 		}
-
-		public override string ToString()
-		{
-			return "(" + x + ", " + y + ")";
-		}
 	}
 
 	public struct Vector3
@@ -70,11 +65,6 @@ namespace UnityEngine
 			this.x = x;
 			this.y = y;
 			this.z = z;
-		}
-
-		public override string ToString()
-		{
-			return "(" + x + ", " + y + ", " + z + ")";
 		}
 	}
 
@@ -106,11 +96,6 @@ namespace UnityEngine
 		{
 			get { return new Color(1f, 1f, 1f, 1f); }
 		}
-
-		public override string ToString()
-		{
-			return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")";
-		}
 	}
 
 	public struct Rect
@@ -136,11 +121,6 @@ namespace UnityEngine
 			float yMin = Math.Min(y, y + height);
 			float yMax = Math.Max(y, y + height);
 			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
-		public override string ToString()
-		{
-			return "(x:" + x + ", y:" + y + ", width:" + width + ", height:" + height + ")";
 		}
 	}
 

@@ -1,6 +1,7 @@
+// Stand-in for Futile (2D framework, not rebuilt): its List<T> helper Unshift, with which the game takes its bullets,
+// monsters, powerups, glows, crates, effects and roads from pools.
 using System.Collections.Generic;
 
-// pool helper: the game takes its bullets, monsters, powerups, glows, crates, effects and roads from pools
 public static class ListExtensions
 {
 	// take the first one out of the pool (callers refill it first when empty)

@@ -199,23 +199,21 @@ public class PlayTests
 	[Fact]
 	public void CoOp_EachPadItsCar_AGhostUntilAllAreDead()
 	{
-		// Pad 2 holds fire while the monsters reach player 1, then its right stick sweeps up, right, down, left
+		// Pad 2 holds fire for 12 s while the monsters reach player 1, then its right stick sweeps up, right, down, left, a second each.
+		// A screen every half second: the ghost's message blinks for under 4 s, and the death's shake puts TO RESPAWN off the screen
+		string[] sweep = { "axis 2 4 0\naxis 2 5 1\n", "axis 2 5 0\naxis 2 4 1\n", "axis 2 4 0\naxis 2 5 -1\n", "axis 2 5 0\naxis 2 4 -1\n" };
 		string script = "pads 2\n" + ToContinue + "wait 7\n";
-		for (int i = 0; i < 12; i++)
+		for (int i = 0; i < 72; i++)
 		{
-			script += "wait 1\nscreen\n";
-		}
-		for (int i = 0; i < 6; i++)
-		{
-			script += "axis 2 4 0\naxis 2 5 1\nwait 1\naxis 2 5 0\naxis 2 4 1\nwait 1\naxis 2 4 0\naxis 2 5 -1\nwait 1\naxis 2 5 0\naxis 2 4 -1\nwait 1\nscreen\n";
+			script += (i >= 24 && i % 2 == 0 ? sweep[i / 2 % 4] : "") + "wait 0.5\nscreen\n";
 		}
 		script += "axis 2 4 0\nbutton 2 7\nwait 1\nscreen\n";
 		string[] screens = Screens(Game.Play(script, SeedContinue(2, 1)));
 		Assert.Contains(screens, s => s.Contains("label \"GRAB HEALTH\"") && s.Contains("label \"TO RESPAWN\""));
 		Assert.DoesNotContain(screens, s => s.Contains("GAME OVER"));
 		// Player 2's score, on the right, from its own stick
-		Assert.NotEqual("0", Scores(screens[17])[1]);
-		Assert.Contains("label \"PAUSED\"", screens[18]);
+		Assert.NotEqual("0", Scores(screens[71])[1]);
+		Assert.Contains("label \"PAUSED\"", screens[72]);
 
 		// Both on one health point: over when both are down
 		string screen = Game.Play("pads 2\n" + ToContinue + "wait 60\nscreen\n", SeedContinue(2, 1, 1));

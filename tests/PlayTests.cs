@@ -200,12 +200,17 @@ public class PlayTests
 	public void CoOp_EachPadItsCar_AGhostUntilAllAreDead()
 	{
 		// Pad 2 holds fire for 12 s while the monsters reach player 1, then its right stick sweeps up, right, down, left, a second each.
-		// A screen every half second: the ghost's message blinks for under 4 s, and the death's shake puts TO RESPAWN off the screen
+		// A screen every half second: the ghost's message blinks for under 4 s, and the death's shake can put TO RESPAWN off the screen
+		const string halfSecond = "wait 0.5\nscreen\n";
 		string[] sweep = { "axis 2 4 0\naxis 2 5 1\n", "axis 2 5 0\naxis 2 4 1\n", "axis 2 4 0\naxis 2 5 -1\n", "axis 2 5 0\naxis 2 4 -1\n" };
 		string script = "pads 2\n" + ToContinue + "wait 7\n";
-		for (int i = 0; i < 72; i++)
+		for (int i = 0; i < 24; i++)
 		{
-			script += (i >= 24 && i % 2 == 0 ? sweep[i / 2 % 4] : "") + "wait 0.5\nscreen\n";
+			script += halfSecond;
+		}
+		for (int i = 0; i < 24; i++)
+		{
+			script += sweep[i % 4] + halfSecond + halfSecond;
 		}
 		script += "axis 2 4 0\nbutton 2 7\nwait 1\nscreen\n";
 		string[] screens = Screens(Game.Play(script, SeedContinue(2, 1)));

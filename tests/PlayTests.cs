@@ -26,6 +26,12 @@ public class PlayTests
 		return output.Split("page: ").Skip(1).ToArray();
 	}
 
+	// A float pref as `prefs` printed it in this screen
+	private static float Pref(string screen, string key)
+	{
+		return float.Parse(screen.Split(key + " = ")[1].Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture);
+	}
+
 	// The HUD scores, player by player: the label after each "SCORE" (a hit shakes the HUD, so not by position)
 	private static string[] Scores(string screen)
 	{
@@ -98,7 +104,7 @@ public class PlayTests
 		string before = screens[0].Substring(0, screens[0].IndexOf("sounds: "));
 		string after = screens[1].Substring(0, screens[1].IndexOf("sounds: "));
 		Assert.Equal(before, after);
-		float played = float.Parse(screens[1].Split("playerTime = ")[1].Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture);
+		float played = Pref(screens[1], "playerTime");
 		Assert.InRange(played, 5f, 8f);
 	}
 
@@ -156,11 +162,11 @@ public class PlayTests
 		Assert.Contains(screens, s => s.Contains("label \"NEW BEST TIME!\""));
 		Assert.Contains("label \"TIME\"", screens[30]);
 		Assert.Equal(new string[] { "0:06" }, Scores(screens[30].Replace("\"TIME\"", "\"SCORE\"")));
-		float best = float.Parse(screens[30].Split("playerSurvivalTime1 = ")[1].Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture);
+		float best = Pref(screens[30], "playerSurvivalTime1");
 		Assert.InRange(best, 6f, 7f);
 		// Death: the time and the best, which stops there though GAME OVER stays a while; RESTART plays the level again
 		Assert.Contains("label \"CURRENT TIME\"", screens[31]);
-		System.TimeSpan survived = System.TimeSpan.FromSeconds(float.Parse(screens[31].Split("playerSurvivalTime1 = ")[1].Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture));
+		System.TimeSpan survived = System.TimeSpan.FromSeconds(Pref(screens[31], "playerSurvivalTime1"));
 		Assert.Contains(string.Format("label \"{0}:{1:D2}\" at 150", survived.Minutes, survived.Seconds), screens[31]);
 		Assert.Contains("label \"BEST TIME\"", screens[31]);
 		Assert.Contains("button \"RESTART\"", screens[31]);

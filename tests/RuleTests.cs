@@ -7,18 +7,24 @@ using Xunit;
 
 public class RuleTests
 {
+	// Futile as Main starts it, once in this process
+	private static void FutileStart()
+	{
+		if (Futile.instance == null)
+		{
+			PlayerLoop.Create<Futile>();
+			FutileParams fparams = new FutileParams(false, false, false, false);
+			fparams.AddResolutionLevel(1920f, 1, 1, string.Empty);
+			Futile.instance.Init(fparams);
+		}
+	}
+
 	[Fact]
 	public void WaveFile_LinesBecomeCWavesInOrder()
 	{
 		Game.Seed(() =>
 		{
-			if (Futile.instance == null)
-			{
-				PlayerLoop.Create<Futile>();
-				FutileParams fparams = new FutileParams(false, false, false, false);
-				fparams.AddResolutionLevel(1920f, 1, 1, string.Empty);
-				Futile.instance.Init(fparams);
-			}
+			FutileStart();
 			CPage page = new CPage();
 			page._currentLevel = 2;
 			page._currentWave = 3;
@@ -54,6 +60,33 @@ public class RuleTests
 			game.IncrementTrophy(id);
 			Assert.Equal(target, CryptoPlayerPrefs.GetInt("trophyCount" + id));
 			Assert.Equal(sounds, FSoundManager.soundsPlayed.Count);
+		});
+	}
+
+	// Frames count from the 1-based start frame, after a Reset too; an effect is mirrored, and a pooled one takes the new call's reverse and drift
+	[Fact]
+	public void Effects_StartFrameMirrorAndPooledReuse()
+	{
+		Game.Seed(() =>
+		{
+			FutileStart();
+			CAnimatedSprite stormrider = new CMonsterItem("stormrider")._animatedSprite;
+			Assert.Equal("enemy-stormrider-10", stormrider.element.name);
+			stormrider.Reset();
+			Assert.Equal("enemy-stormrider-10", stormrider.element.name);
+
+			CEffectsController effects = new CEffectsController(null, null);
+			effects.Effect_New("bullet", 4, "weapon-godhand", false, false, 0.05f, 0f, 0f, Color.white, flipX: true);
+			CAnimatedSprite bolt = (CAnimatedSprite)effects._cbulletEffectsContainer.GetChildAt(effects._cbulletEffectsContainer.GetChildCount() - 1);
+			Assert.True(bolt.scaleX < 0f);
+			bolt._remove = true;
+			effects.CEffects_Update();
+			effects.Effect_New("bullet", 4, "weapon-godhand", false, false, 0.05f, 0f, 0f, Color.white, reverse: true, speedX: 50f);
+			Assert.True(bolt._active);
+			Assert.True(bolt.scaleX > 0f);
+			Assert.Equal(50f, bolt._speedX);
+			bolt.ResetIndex();
+			Assert.Equal("weapon-godhand-4", bolt.element.name);
 		});
 	}
 }

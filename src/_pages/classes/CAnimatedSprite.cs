@@ -8,11 +8,11 @@ public class CAnimatedSprite : FSprite
     int _frameIndex;
     FAtlasElement[] _frameElements;
     float _frameTimer;
-    bool _reverse;
+    public bool _reverse;
     float _delay;
     bool _delayOn;
-    float _speedX;
-    float _speedY;
+    public float _speedX;
+    public float _speedY;
     float _spin;
 
     public int _numFrames { get; set; }
@@ -61,10 +61,6 @@ public class CAnimatedSprite : FSprite
         _startFrame = startFrame;
         _playPaused = playPaused;
         _active = true;
-        if (_startFrame > 0)
-        {
-            _startFrame--;
-        }
         _speedX = speedX;
         _speedY = speedY;
         _spin = spin;
@@ -83,9 +79,10 @@ public class CAnimatedSprite : FSprite
         _freeze = false;
         rotation = 0.0f;
         alpha = 1.0f;
-        if (_startFrame > 0)
+        int startFrame = _startFrame;
+        if (startFrame > 0)
         {
-            _startFrame--;
+            startFrame--;
         }
         if (_animationPingPong)
         {
@@ -93,12 +90,12 @@ public class CAnimatedSprite : FSprite
             _frameElements = new FAtlasElement[_numFramesTotal];
             for (int i = 0; i < _numFrames; i++)
             {
-                _frameElements[arrayIndex] = atlasManager.GetElementWithName(_spriteName + "-" + (i + _startFrame + 1));
+                _frameElements[arrayIndex] = atlasManager.GetElementWithName(_spriteName + "-" + (i + startFrame + 1));
                 arrayIndex++;
             }
             for (int i = _numFrames - 1; i > 1; i--)
             {
-                _frameElements[arrayIndex] = atlasManager.GetElementWithName(_spriteName + "-" + (i + _startFrame));
+                _frameElements[arrayIndex] = atlasManager.GetElementWithName(_spriteName + "-" + (i + startFrame));
                 arrayIndex++;
             }
         }
@@ -108,7 +105,7 @@ public class CAnimatedSprite : FSprite
             _frameElements = new FAtlasElement[_numFrames];
             for (int i = 0; i < _numFrames; i++)
             {
-                _frameElements[arrayIndex] = atlasManager.GetElementWithName(_spriteName + "-" + (i + _startFrame + 1));
+                _frameElements[arrayIndex] = atlasManager.GetElementWithName(_spriteName + "-" + (i + startFrame + 1));
                 arrayIndex++;
             }
         }
@@ -180,7 +177,8 @@ public class CAnimatedSprite : FSprite
                                 }
                                 else
                                 {
-                                    scale = (_scale * Futile.resourceScale);
+                                    scaleY = (_scale * Futile.resourceScale);
+                                    scaleX = scaleX < 0 ? -scaleY : scaleY;
                                 }
                                 _frameTimer = _frameSpeed;
                             }

@@ -221,6 +221,9 @@ public class CEffectsController
 			cEffect._fadeSpeed = fadeSpeed;
 			cEffect._fadeAmount = fadeAmount;
 			cEffect.color = tint;
+			cEffect._reverse = reverse;
+			cEffect._speedX = speedX;
+			cEffect._speedY = speedY;
 			cEffect.Reset();
 		}
 		
@@ -242,6 +245,8 @@ public class CEffectsController
 			cEffect.MoveToFront();
 		}
 		
+		cEffect.scale  = scale * Futile.resourceScale;
+		
 		if(flipX)
 		{
 			cEffect.scaleX = -1f * Futile.resourceScale;
@@ -259,8 +264,6 @@ public class CEffectsController
 		{
 			cEffect.anchorY = .5f;
 		}
-		
-		cEffect.scale  = scale * Futile.resourceScale;
 		
 		// ADD TO LIST
 		
@@ -381,7 +384,7 @@ public class CEffectsController
         
         if(effect == "deflect")
         {
-			for (int i = 0; i < UnityEngine.Random.Range(10, 20); i++)
+			for (int i = 0, count = UnityEngine.Random.Range(10, 20); i < count; i++)
 			{
 				float speed = UnityEngine.Random.Range(500f,600f);
 				
@@ -412,7 +415,7 @@ public class CEffectsController
 		}
 		else if(effect == "grind")
         {
-			for (int i = 0; i < UnityEngine.Random.Range(7,15); i++)
+			for (int i = 0, count = UnityEngine.Random.Range(7,15); i < count; i++)
 			{
 				float speed = UnityEngine.Random.Range(400f, 700f);
 				float rotation = Mathf.Atan2(-1, 0) * 180 / Mathf.PI;
@@ -433,7 +436,7 @@ public class CEffectsController
 		}
 		else if(effect == "splash")
 		{
-			for (int i = 0; i < UnityEngine.Random.Range(3,6); i++)
+			for (int i = 0, count = UnityEngine.Random.Range(3,6); i < count; i++)
 			{
 				float speed = UnityEngine.Random.Range(100f, 200f);
 				float rotation = Mathf.Atan2(-1, 0) * 180 / Mathf.PI;
@@ -458,7 +461,7 @@ public class CEffectsController
 		}
 		else if(effect == "dust")
 		{
-			for (int i = 0; i < UnityEngine.Random.Range(2,5); i++)
+			for (int i = 0, count = UnityEngine.Random.Range(2,5); i < count; i++)
 			{
 				float speed = UnityEngine.Random.Range(100f, 200f);
 				float rotation = Mathf.Atan2(-1, 0) * 180 / Mathf.PI;
@@ -482,7 +485,7 @@ public class CEffectsController
 		}
 		else if(effect == "dirt")
 		{
-			for (int i = 0; i < UnityEngine.Random.Range(2,5); i++)
+			for (int i = 0, count = UnityEngine.Random.Range(2,5); i < count; i++)
 			{
 				float speed = UnityEngine.Random.Range(100f, 200f);
 				float rotation = Mathf.Atan2(-1, 0) * 180 / Mathf.PI;
@@ -510,7 +513,7 @@ public class CEffectsController
 		}
 		else if(effect == "gas")
 		{
-			for (int i = 0; i < UnityEngine.Random.Range(35,50); i++)
+			for (int i = 0, count = UnityEngine.Random.Range(35,50); i < count; i++)
 			{
 				float speed = UnityEngine.Random.Range(650f, 800f);
 				float rotation = UnityEngine.Random.Range(0f,360f);
@@ -548,7 +551,7 @@ public class CEffectsController
 		}
 		else if(effect == "boss")
 		{
-			for (int i = 0; i < UnityEngine.Random.Range(25,35); i++)
+			for (int i = 0, count = UnityEngine.Random.Range(25,35); i < count; i++)
 			{
 				float speed = UnityEngine.Random.Range(500f, 650f);
 				float rotation = UnityEngine.Random.Range(0f,360f);
@@ -616,7 +619,7 @@ public class CEffectsController
 		}
 		else
 		{
-			for (int i = 0; i < UnityEngine.Random.Range(20,30); i++)
+			for (int i = 0, count = UnityEngine.Random.Range(20,30); i < count; i++)
 			{
 				float speed = UnityEngine.Random.Range(500f, 650f);
 				float rotation = UnityEngine.Random.Range(0f,360f);

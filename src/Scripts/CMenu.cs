@@ -586,7 +586,7 @@ public class CMenu
 			_messageScore.text = PlayerPrefs.GetFloat ("playerDeathScore0").ToString("#,##0");
 			if (_hudController._game._isSurvival) {
 				TimeSpan survival = TimeSpan.FromSeconds(_hudController._game._survivalTimer);
-				_messageScore.text = string.Format ("{0}:{1:D2}", survival.Minutes, survival.Seconds);
+				_messageScore.text = string.Format ("{0}:{1:D2}", (int)survival.TotalMinutes, survival.Seconds);
 			}
 			_hudController._pauseContainer.AddChild (_messageScore);
 
@@ -596,7 +596,7 @@ public class CMenu
 			_messageHigh.text = PlayerPrefs.GetFloat ("playerHighScore").ToString("#,##0");
 			if (_hudController._game._isSurvival) {
 				TimeSpan survival = TimeSpan.FromSeconds(PlayerPrefs.GetFloat("playerSurvivalTime"+_hudController._game._currentLevel));
-				_messageHigh.text = string.Format ("{0}:{1:D2}", survival.Minutes, survival.Seconds);
+				_messageHigh.text = string.Format ("{0}:{1:D2}", (int)survival.TotalMinutes, survival.Seconds);
 			}
 			_hudController._pauseContainer.AddChild (_messageHigh);
 

@@ -172,7 +172,7 @@ public class CPlayer
 	private CAnimatedSprite	_polarityShield;
 	public int				_polarityCount;
 	//
-	private int _intersectCount;
+	private int[] _intersectCount = new int[4]; // frames overlapping each other player
 	//
 	public bool _trophyShieldHit;
 	// Scratch pad
@@ -1612,14 +1612,14 @@ public class CPlayer
 				//
 				if (rectPowerup.CheckIntersect(rectPlayer))
 				{
-					this._intersectCount++;
+					this._intersectCount[i]++;
 				}
 				else
 				{
-					this._intersectCount = 0;
+					this._intersectCount[i] = 0;
 				}
 				//
-				if (this._intersectCount > 2)
+				if (this._intersectCount[i] > 2)
 				{
 					this._game._cplayers[i]._cplayerCarContainer.SetPosition(this._game._cplayers[i]._homePosition);
 					this._cplayerCarContainer.SetPosition(this._homePosition);
@@ -2012,9 +2012,13 @@ public class CPlayer
 			{
 				this._bombCount--;
 			}
-			else // items are nearly equal...take shields away last
+			else if (this._shieldCount > 0) // items are nearly equal...take shields away last
 			{
 				this._shieldCount--;
+			}
+			else // as many nukes as bombs, no shields
+			{
+				this._bombCount--;
 			}
 		}
 		// Save inventory of players

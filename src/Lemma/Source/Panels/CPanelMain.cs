@@ -116,7 +116,7 @@ public class CPanelMain
             if (this._hudController._game._isSurvival)
             {
                 System.TimeSpan t = System.TimeSpan.FromSeconds(this._hudController._game._survivalTimer);
-                this._messageScore.text = string.Format("{0}:{1:D2}", t.Minutes, t.Seconds);
+                this._messageScore.text = string.Format("{0}:{1:D2}", (int)t.TotalMinutes, t.Seconds);
             }
             // High
             this._messageHigh.anchorY = 1f;
@@ -127,7 +127,7 @@ public class CPanelMain
                 if (this._hudController._game._isSurvival)
                 {
                     System.TimeSpan t2 = System.TimeSpan.FromSeconds(PlayerPrefs.GetFloat("playerSurvivalTime" + this._hudController._game._currentLevel));
-                    this._messageHigh.text = string.Format("{0}:{1:D2}", t2.Minutes, t2.Seconds);
+                    this._messageHigh.text = string.Format("{0}:{1:D2}", (int)t2.TotalMinutes, t2.Seconds);
                 }
             // Buttons
             this._menuContinuePauseButton = this._cmenu.BuildMenuButton(this._menuContinuePauseButton, -125f, "CONTINUE", new FButton.ButtonSignalDelegate(this._cmenu.HandleMenuContinuePauseButtonRelease));
@@ -177,7 +177,10 @@ public class CPanelMain
             this._menuNav[0].Add(this._menuExtrasButton);
             this._menuNav[0].Add(this._menuOptionsButton);
             this._menuNav[0].Add(this._menuHowToPlayButton);
-            this._menuNav[0].Add(this._menuQuitButton);
+            if (Main._platformPC)
+            {
+                this._menuNav[0].Add(this._menuQuitButton);
+            }
         }
         else if (this._cmenu._type == "game")
         {

@@ -557,7 +557,7 @@ public class CPanelBoost
         {
             SetBoosts();
 
-            if (this._tempBoost1)
+            if (this._tempBoost1 || this._tempBoost5 || (this._tempBoost6 && this._boostSpecial == 1))
             {
                 CVehicle attachPlayer1 = new CVehicle(((CPage_Game)Main.instance.Current_Page())._cplayers[0]._cvehicle._type, false);
                 PlayerPrefs.SetInt("playerContinueHealth0", attachPlayer1._health);

@@ -67,7 +67,7 @@ public class CScore {
             _score.Add(0);
             // grab scores from continue
             if(PlayerPrefs.GetInt("playerContinue") == 1) {
-                _score[i] = (float)PlayerPrefs.GetInt("playerContinueScore"+i);
+                _score[i] = PlayerPrefs.GetFloat("playerContinueScore"+i);
             }
             _scoreMultiplier.Add(1);
             _scoreMultiplierCount.Add(0);
@@ -363,7 +363,7 @@ public class CScore {
     public void Score_Update(int player) {
         if(_game._isSurvival) {
             TimeSpan t = TimeSpan.FromSeconds(_game._survivalTimer);
-            _lblScoreNumber[player].text = string.Format("{0}:{1:D2}", t.Minutes, t.Seconds);
+            _lblScoreNumber[player].text = string.Format("{0}:{1:D2}", (int)t.TotalMinutes, t.Seconds);
             if(_game._survivalTimer > PlayerPrefs.GetFloat("playerSurvivalTime"+_game._currentLevel)) {
                 PlayerPrefs.SetFloat("playerSurvivalTime"+_game._currentLevel, _game._survivalTimer);
                 if(PlayerPrefs.GetInt("playerHighSurvivalPop") == 0) {

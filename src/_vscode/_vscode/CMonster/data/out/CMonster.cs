@@ -546,6 +546,8 @@ public class CMonster : FContainer {
         if(_pinnedSprite != null) {
             AddChild(_pinnedSprite);
         }
+        float move = 1f;
+        float health = 1f;
         if(Main._platformPC) {
             if(_boss ||
                 _type == "buzz" ||
@@ -558,8 +560,6 @@ public class CMonster : FContainer {
             else if(_type != "medipus") {
                 _moveSpeed *= 1.5f;
             }
-            float move = 1f;
-            float health = 1f;
             if(_type == "novawasp" ||
                 _type == "novabeetle") {
                 switch(difficulty) {
@@ -603,19 +603,19 @@ public class CMonster : FContainer {
                         break;
                 }
             }
-            if(_champion) {
-                if(Main._platformPC) {
-                    health += 1f;
-                }
-                else {
-                    health += 0.5f;
-                }
-                _points *= 2;
-                _multiplier *= 2;
-            }
-            _moveSpeed *= move;
-            _health *= health;
         }
+        if(_champion) {
+            if(Main._platformPC) {
+                health += 1f;
+            }
+            else {
+                health += 0.5f;
+            }
+            _points *= 2;
+            _multiplier *= 2;
+        }
+        _moveSpeed *= move;
+        _health *= health;
         _healthMax = _health;
         _healthAltMax = _healthAlt;
     }

@@ -603,7 +603,7 @@ public void CWave_End(int level, int wave, string levelName, string waveName, bo
 	{
 		float lowHealth = ((float)_cplayers[i]._healthCount / (float)_cplayers[i]._healthCountMax) * 100;
 
-		if (_cplayers[i]._healthCount == 1 || lowHealth < 25)
+		if (_cplayers[i]._healthCount > 0 && (_cplayers[i]._healthCount == 1 || lowHealth < 25))
 		{
 			lowHealthCheck = true;
 		}

@@ -171,7 +171,7 @@ public class CPanelTrophies
 		trophiesButtonsC = 2;
 		for(int i = trophiesListCount2; i < trophiesListCount; i++)
 		{
-			var gridX = (i % 5) - 2;
+			var gridX = ((i - trophiesListCount2) % 5) - 2;
 			if(i > trophiesListCount2 && gridX == -2)
 			{
 				trophiesButtonsC -= 1;

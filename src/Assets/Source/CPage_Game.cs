@@ -413,7 +413,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 				float dirY = 0;
 				float outradians = 0;
 				
-				if (setPosX != 0 && setPosY != 0)
+				if (setPosX != 0 || setPosY != 0)
 				{
 					newX = setPosX;
 					newY = setPosY;

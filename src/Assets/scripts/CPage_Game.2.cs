@@ -311,7 +311,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
                 }
                 if (!killed)
                 {
-                    for (int n = this._ceffectsController._cexplosions.Count - 1; n >= 0; n--)
+                    for (int n = this._ceffectsController._cexplosions.Count - 1; n >= 0 && !killed; n--)
                     {
                         CExplosion cExplosion = this._ceffectsController._cexplosions[n];
                         if (cExplosion._statusMonster)

@@ -77,7 +77,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
                             {
                                 CPowerup_Create("godhand", 0, 0, "normal");
                             }
-                            if (Input.GetKey(KeyCode.LeftAlt))
+                            else if (Input.GetKey(KeyCode.LeftAlt))
                             {
                                 CPowerup_Create("godhand", 0, 0, "gold");
                             }
@@ -93,7 +93,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
                             {
                                 CPowerup_Create("spread", 0, 0, "normal");
                             }
-                            if (Input.GetKey(KeyCode.LeftAlt))
+                            else if (Input.GetKey(KeyCode.LeftAlt))
                             {
                                 CPowerup_Create("spread", 0, 0, "gold");
                             }
@@ -109,7 +109,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
                             {
                                 CPowerup_Create("minigun", 0, 0, "normal");
                             }
-                            if (Input.GetKey(KeyCode.LeftAlt))
+                            else if (Input.GetKey(KeyCode.LeftAlt))
                             {
                                 CPowerup_Create("minigun", 0, 0, "gold");
                             }
@@ -125,7 +125,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
                             {
                                 CPowerup_Create("plasma", 0, 0, "normal");
                             }
-                            if (Input.GetKey(KeyCode.LeftAlt))
+                            else if (Input.GetKey(KeyCode.LeftAlt))
                             {
                                 CPowerup_Create("plasma", 0, 0, "gold");
                             }
@@ -141,7 +141,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
                             {
                                 CPowerup_Create("missile", 0, 0, "normal");
                             }
-                            if (Input.GetKey(KeyCode.LeftAlt))
+                            else if (Input.GetKey(KeyCode.LeftAlt))
                             {
                                 CPowerup_Create("missile", 0, 0, "gold");
                             }
@@ -157,7 +157,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
                             {
                                 CPowerup_Create("laser", 0, 0, "normal");
                             }
-                            if (Input.GetKey(KeyCode.LeftAlt))
+                            else if (Input.GetKey(KeyCode.LeftAlt))
                             {
                                 CPowerup_Create("laser", 0, 0, "gold");
                             }
@@ -173,7 +173,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
                             {
                                 CPowerup_Create("nuke", 0, 0, "normal");
                             }
-                            if (Input.GetKey(KeyCode.LeftAlt))
+                            else if (Input.GetKey(KeyCode.LeftAlt))
                             {
                                 CPowerup_Create("nuke", 0, 0, "gold");
                             }
@@ -189,7 +189,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
                             {
                                 CPowerup_Create("bomb", 0, 0, "normal");
                             }
-                            if (Input.GetKey(KeyCode.LeftAlt))
+                            else if (Input.GetKey(KeyCode.LeftAlt))
                             {
                                 CPowerup_Create("bomb", 0, 0, "gold");
                             }
@@ -205,7 +205,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
                             {
                                 CPowerup_Create("shield", 0, 0, "normal");
                             }
-                            if (Input.GetKey(KeyCode.LeftAlt))
+                            else if (Input.GetKey(KeyCode.LeftAlt))
                             {
                                 CPowerup_Create("shield", 0, 0, "gold");
                             }
@@ -221,7 +221,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
                             {
                                 CPowerup_Create("health", 0, 0, "normal");
                             }
-                            if (Input.GetKey(KeyCode.LeftAlt))
+                            else if (Input.GetKey(KeyCode.LeftAlt))
                             {
                                 CPowerup_Create("health", 0, 0, "gold");
                             }

@@ -206,7 +206,7 @@ public class CBullet : FContainer
         float distCovered = ((Time.deltaTime) * _speed);
         float fracjourney = distCovered / distance;
         Vector2 _point = Vector2.Lerp(new Vector2(x, y), target, fracjourney);
-        _radians = Mathf.Atan2(_point.y - y, _point.x - x);
+        _radians = Mathf.Atan2(_point.y - y, x - _point.x);
         SetPosition(_point);
     }
 

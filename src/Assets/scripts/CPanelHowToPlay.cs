@@ -122,7 +122,7 @@ public class CPanelHowToPlay
 			if (_howtoplayListItems[i].height > Main._gutterHeight - 80f) {
 				_howtoplayListItems[i].anchorY = 0;
 				_howtoplayListItems[i].y = -Main._gutterHalfHeight + 10f;
-				_howtoplayListItems[i].scale = (Main._gutterHeight - 80f) / _howtoplayListItems[i].height;
+				_howtoplayListItems[i].scale *= (Main._gutterHeight - 80f) / _howtoplayListItems[i].height;
 			}	
 			_howtoplayContainer.AddChild(_howtoplayListItems[i]);		
 		}

@@ -289,7 +289,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
                         }
                     }
                 }
-                if (this._currentLevel == 2 && this._currentWave == 5 && this._bossMonster != null && cMonster._parent != null && (object)cMonster._parent == (object)this._bossMonster)
+                if (this._currentLevel == 2 && this._currentWave == 5 && this._bossMonster != null && cMonster._parent != null && cMonster._parent == this._bossMonster)
                 {
                     bossChildAlive = true;
                 }

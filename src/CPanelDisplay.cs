@@ -141,7 +141,7 @@ public class CPanelDisplay
 		_menuNav.Add(new List<FButton>());
 		
 		//left
-		_menuNav[0].Add((FButton)_displayBackButton);
+		_menuNav[0].Add(_displayBackButton);
 		_menuNav[0].Add(_displayonResolution1920x1080);
 		_menuNav[0].Add(_displayonResolution1600x900);
 		_menuNav[0].Add(_displayonResolution1360x768);
@@ -153,7 +153,7 @@ public class CPanelDisplay
 		_menuNav[0].Add(_displayWindowedButtonOn);
         
 		//middle
-		_menuNav[1].Add((FButton)null);
+		_menuNav[1].Add(null);
 		_menuNav[1].Add(_displayonResolution1920x1200);
 		_menuNav[1].Add(_displayonResolution1440x900);
 		_menuNav[1].Add(_displayonResolution1280x1024);
@@ -165,16 +165,16 @@ public class CPanelDisplay
 		_menuNav[1].Add(_displayWindowedButtonOff);
 		
 		//right
-		_menuNav[2].Add((FButton)null);
+		_menuNav[2].Add(null);
 		_menuNav[2].Add(_displayonResolution1680x1050);
 		_menuNav[2].Add(_displayonResolution1366x768);
 		_menuNav[2].Add(_displayonResolution1280x800);
-		_menuNav[2].Add((FButton)null);
+		_menuNav[2].Add(null);
 		_menuNav[2].Add(_displayonResolution1050x1680);
 		_menuNav[2].Add(_displayonResolution768x1366);
 		_menuNav[2].Add(_displayonResolution800x1280);
-		_menuNav[2].Add((FButton)null);
-		_menuNav[2].Add((FButton)null);
+		_menuNav[2].Add(null);
+		_menuNav[2].Add(null);
 	}
 
     //Nav set
@@ -302,8 +302,7 @@ public class CPanelDisplay
 
     private void SaveResolution(int width, int height)
     {
-        string _configPath = Main._configFile;
-        using (System.IO.StreamWriter file = new System.IO.StreamWriter(_configPath, false))
+        using (System.IO.StreamWriter file = new System.IO.StreamWriter(Main._configFile, false))
         {
             file.WriteLine("screen width : " + width);
             file.WriteLine("screen height : " + height);
@@ -318,8 +317,6 @@ public class CPanelDisplay
 
     private void SaveWindowed(int windowed)
     {
-        string _configPath = Main._configFile;
-
         int width = PlayerPrefs.GetInt("currentResolutionWidth");
         int height = PlayerPrefs.GetInt("currentResolutionHeight");
 
@@ -328,7 +325,7 @@ public class CPanelDisplay
             height = _newHeight;
         }
 
-        using (System.IO.StreamWriter file = new System.IO.StreamWriter(_configPath, false))
+        using (System.IO.StreamWriter file = new System.IO.StreamWriter(Main._configFile, false))
         {
             file.WriteLine("screen width : " + width);
             file.WriteLine("screen height : " + height);

@@ -178,7 +178,7 @@ public class CPanelGameplay
     private void HandleComputerAutoFireButtonOnRelease(FButton button)
     {
         CSoundPlayer.PlayUIClick(0.8f);
-        if(_cmenu._type == "game") {CPage_Game _cP_Game = (CPage_Game)Main.instance.Current_Page();_cP_Game._autoFire = true;}//"On-level" setting
+        if(_cmenu._type == "game") {((CPage_Game)Main.instance.Current_Page())._autoFire = true;}//"On-level" setting
         PlayerPrefs.SetInt("optionsAutoFire", 0);
 
         
@@ -188,7 +188,7 @@ public class CPanelGameplay
     private void HandleComputerAutoFireButtonOffRelease(FButton button)
     {
         CSoundPlayer.PlayUIClick(0.8f);
-        if(_cmenu._type == "game") {CPage_Game _cP_Game = (CPage_Game)Main.instance.Current_Page();_cP_Game._autoFire = false;}//"On-level" setting
+        if(_cmenu._type == "game") {((CPage_Game)Main.instance.Current_Page())._autoFire = false;}//"On-level" setting
       	PlayerPrefs.SetInt("optionsAutoFire", 1);
 
         UpdateAutoFireButtons();

@@ -78,7 +78,7 @@ public class CPanelGarage
     {
         this._garageNum = garageNum;
         this._garageBackButton = this._cmenu.BuildBackButton(this._garageBackButton, new FButton.ButtonSignalDelegate(this.HandleGarageBackButtonRelease));
-        this._garagePlayerLabel.text += (object)garageNum;
+        this._garagePlayerLabel.text += garageNum;
         this._garagePlayerLabel.y = 240f + this._garageMoveUp;
         this._garageColorLabel.x = 155f;
         this._garageColorLabel.y = -10f + this._garageMoveUp;
@@ -170,14 +170,14 @@ public class CPanelGarage
         this._garageGoButton.SignalReleaseOutside += new FButton.ButtonSignalDelegate(this._cmenu.HandleMenuButtonReleaseOutside);
         this._garageGoButton.SignalRelease += new FButton.ButtonSignalDelegate(this.HandleGarageGoButtonRelease);
         this._garageGoButton.scale = 0.75f * Futile.resourceScale;
-        Tween tweenGrow = new Tween((object)this._garageGoButton, 0.35f, new TweenConfig().floatProp("scale", 1.25f * Futile.resourceScale).setIterations(1), (System.Action<AbstractTween>)null);
-        Tween tweenShrink = new Tween((object)this._garageGoButton, 0.35f, new TweenConfig().floatProp("scale", 0.75f * Futile.resourceScale).setIterations(1), (System.Action<AbstractTween>)null);
+        Tween tweenGrow = new Tween(this._garageGoButton, 0.35f, new TweenConfig().floatProp("scale", 1.25f * Futile.resourceScale).setIterations(1), null);
+        Tween tweenShrink = new Tween(this._garageGoButton, 0.35f, new TweenConfig().floatProp("scale", 0.75f * Futile.resourceScale).setIterations(1), null);
         this._tweenGoButton = new TweenChain();
         this._tweenGoButton.setIterations(-1);
-        this._tweenGoButton.append((AbstractTween)tweenGrow).append((AbstractTween)tweenShrink);
-        ((AbstractTween)this._tweenGoButton).play();
+        this._tweenGoButton.append(tweenGrow).append(tweenShrink);
+        this._tweenGoButton.play();
         this._garageContainer.x = Main._gutterWidth;
-        Main._stage.AddChild((FNode)this._garageContainer);
+        Main._stage.AddChild(this._garageContainer);
         this.NavBuild();
     }
 
@@ -188,11 +188,11 @@ public class CPanelGarage
         this._menuNav.Add(new List<FButton>());
         this._menuNav.Add(new List<FButton>());
         this._menuNav.Add(new List<FButton>());
-        this._menuNav[0].Add((FButton)this._garageBackButton);
-        this._menuNav[1].Add((FButton)null);
-        this._menuNav[2].Add((FButton)null);
-        this._menuNav[3].Add((FButton)null);
-        this._menuNav[4].Add((FButton)null);
+        this._menuNav[0].Add(this._garageBackButton);
+        this._menuNav[1].Add(null);
+        this._menuNav[2].Add(null);
+        this._menuNav[3].Add(null);
+        this._menuNav[4].Add(null);
         this._menuNav[0].Add(this._garageColorButton1);
         this._menuNav[1].Add(this._garageColorButton2);
         this._menuNav[2].Add(this._garageColorButton3);
@@ -203,11 +203,11 @@ public class CPanelGarage
         this._menuNav[2].Add(this._garageColorButton8);
         this._menuNav[3].Add(this._garageColorButton9);
         this._menuNav[4].Add(this._garageColorButton10);
-        this._menuNav[0].Add((FButton)this._garagePrevButton);
+        this._menuNav[0].Add(this._garagePrevButton);
         this._menuNav[1].Add(this._garageGoButton);
-        this._menuNav[2].Add((FButton)this._garageNextButton);
-        this._menuNav[3].Add((FButton)null);
-        this._menuNav[4].Add((FButton)null);
+        this._menuNav[2].Add(this._garageNextButton);
+        this._menuNav[3].Add(null);
+        this._menuNav[4].Add(null);
     }
 
     public void NavSet()
@@ -218,28 +218,28 @@ public class CPanelGarage
     public void Fill()
     {
         this._garageListContainers = new List<FContainer>();
-        this._garageContainer.AddChild((FNode)this._garageBackButton);
+        this._garageContainer.AddChild(this._garageBackButton);
         if (Main._platformPC)
-            this._garageContainer.AddChild((FNode)this._garagePlayerLabel);
-        this._garageColorContainer.AddChild((FNode)this._garageColorLabel);
-        this._garageColorContainer.AddChild((FNode)this._garageColorButton1);
-        this._garageColorContainer.AddChild((FNode)this._garageColorButton2);
-        this._garageColorContainer.AddChild((FNode)this._garageColorButton3);
-        this._garageColorContainer.AddChild((FNode)this._garageColorButton4);
-        this._garageColorContainer.AddChild((FNode)this._garageColorButton5);
-        this._garageColorContainer.AddChild((FNode)this._garageColorButton6);
-        this._garageColorContainer.AddChild((FNode)this._garageColorButton7);
-        this._garageColorContainer.AddChild((FNode)this._garageColorButton8);
-        this._garageColorContainer.AddChild((FNode)this._garageColorButton9);
-        this._garageColorContainer.AddChild((FNode)this._garageColorButton10);
-        this._garageContainer.AddChild((FNode)this._garageColorContainer);
+            this._garageContainer.AddChild(this._garagePlayerLabel);
+        this._garageColorContainer.AddChild(this._garageColorLabel);
+        this._garageColorContainer.AddChild(this._garageColorButton1);
+        this._garageColorContainer.AddChild(this._garageColorButton2);
+        this._garageColorContainer.AddChild(this._garageColorButton3);
+        this._garageColorContainer.AddChild(this._garageColorButton4);
+        this._garageColorContainer.AddChild(this._garageColorButton5);
+        this._garageColorContainer.AddChild(this._garageColorButton6);
+        this._garageColorContainer.AddChild(this._garageColorButton7);
+        this._garageColorContainer.AddChild(this._garageColorButton8);
+        this._garageColorContainer.AddChild(this._garageColorButton9);
+        this._garageColorContainer.AddChild(this._garageColorButton10);
+        this._garageContainer.AddChild(this._garageColorContainer);
         if (Main._platformPC)
             this._cwidgetCoins = new CWidgetCoins(this._garageContainer, Main._gutterHalfWidth - 175f, Main._gutterHalfHeight - 45f, false);
         else
             this._cwidgetCoins = new CWidgetCoins(this._garageContainer, 0.0f, -270f, false);
-        this._garageContainer.AddChild((FNode)this._garagePrevButton);
-        this._garageContainer.AddChild((FNode)this._garageNextButton);
-        this._garageContainer.AddChild((FNode)this._garageGoButton);
+        this._garageContainer.AddChild(this._garagePrevButton);
+        this._garageContainer.AddChild(this._garageNextButton);
+        this._garageContainer.AddChild(this._garageGoButton);
         if (!this._cmenu._cpanelNewGame._newgameMenu && !this._cmenu._cpanelSurvival._survivalMenu)
             this._garageSelectLabel = "OWNED";
         else if (!Main._platformPC && PlayerPrefs.GetInt("playerGameCount") == 0 || Main._platformPC && this._garageNum == this._cmenu._tempPlayers)
@@ -249,16 +249,16 @@ public class CPanelGarage
         this._garageGoButton.label.text = this._garageSelectLabel;
         if (this._cmenu._cpanelNewGame._newgameMenu || this._cmenu._cpanelSurvival._survivalMenu)
         {
-            ((AbstractTween)this._tweenGoButton).play();
+            this._tweenGoButton.play();
         }
         else
         {
-            ((AbstractTween)this._tweenGoButton).pause();
+            this._tweenGoButton.pause();
             this._garageGoButton.scale = 1f;
         }
         for (int index = 0; index < this._garageCarsList.Count; ++index)
         {
-            if (PlayerPrefs.HasKey("playerContinueVehicle" + (object)(this._garageNum - 1)) && PlayerPrefs.GetString("playerContinueVehicle" + (object)(this._garageNum - 1)) == this._garageCarsList[index]._type)
+            if (PlayerPrefs.HasKey("playerContinueVehicle" + (this._garageNum - 1)) && PlayerPrefs.GetString("playerContinueVehicle" + (this._garageNum - 1)) == this._garageCarsList[index]._type)
                 this._garageCurrent = index;
         }
         for (int index = 0; index < this._garageCarsList.Count; ++index)
@@ -290,64 +290,64 @@ public class CPanelGarage
             vehicleContainer.x = -100f;
             vehicleContainer.y = 0.0f + this._garageMoveUp;
             vehicleContainer.scale = 2f * Futile.resourceScale;
-            if (PlayerPrefs.GetString("playerContinueColor" + (object)(this._garageNum - 1)) == string.Empty)
+            if (PlayerPrefs.GetString("playerContinueColor" + (this._garageNum - 1)) == string.Empty)
                 this._garageCarsList[index]._car.color = this._garageCarsList[index]._color;
             else
-                this._garageCarsList[index]._car.color = new CColor(PlayerPrefs.GetString("playerContinueColor" + (object)(this._garageNum - 1)), 1f).color;
+                this._garageCarsList[index]._car.color = new CColor(PlayerPrefs.GetString("playerContinueColor" + (this._garageNum - 1)), 1f).color;
             lifeLabel.anchorX = 0.0f;
             lifeLabel.x = 100f;
-            lifeLabel.y = (float)(50 + offsetY) + this._garageMoveUp;
+            lifeLabel.y = (50 + offsetY) + this._garageMoveUp;
             for (int starIndex = 0; starIndex < this._garageCarsList[index]._statHealth; ++starIndex)
             {
                 FSprite star = new FSprite("star");
                 star.anchorX = 0.0f;
-                star.x = (float)(80 - starIndex * 17);
-                star.y = (float)(52 + offsetY) + this._garageMoveUp;
+                star.x = 80 - starIndex * 17;
+                star.y = (52 + offsetY) + this._garageMoveUp;
                 star.color = new CColor("yellow", 1f).color;
-                statsContainer.AddChild((FNode)star);
+                statsContainer.AddChild(star);
             }
             firepowerLabel.anchorX = 0.0f;
             firepowerLabel.x = 100f;
-            firepowerLabel.y = (float)(25 + offsetY) + this._garageMoveUp;
+            firepowerLabel.y = (25 + offsetY) + this._garageMoveUp;
             for (int starIndex = 0; starIndex < this._garageCarsList[index]._statDamage; ++starIndex)
             {
                 FSprite star = new FSprite("star");
                 star.anchorX = 0.0f;
-                star.x = (float)(80 - starIndex * 17);
-                star.y = (float)(27 + offsetY) + this._garageMoveUp;
+                star.x = 80 - starIndex * 17;
+                star.y = (27 + offsetY) + this._garageMoveUp;
                 star.color = new CColor("yellow", 1f).color;
-                statsContainer.AddChild((FNode)star);
+                statsContainer.AddChild(star);
             }
             durationLabel.anchorX = 0.0f;
             durationLabel.x = 100f;
-            durationLabel.y = (float)(0 + offsetY) + this._garageMoveUp;
+            durationLabel.y = (0 + offsetY) + this._garageMoveUp;
             for (int starIndex = 0; starIndex < this._garageCarsList[index]._statDuration; ++starIndex)
             {
                 FSprite star = new FSprite("star");
                 star.anchorX = 0.0f;
-                star.x = (float)(80 - starIndex * 17);
-                star.y = (float)(2 + offsetY) + this._garageMoveUp;
+                star.x = 80 - starIndex * 17;
+                star.y = (2 + offsetY) + this._garageMoveUp;
                 star.color = new CColor("yellow", 1f).color;
-                statsContainer.AddChild((FNode)star);
+                statsContainer.AddChild(star);
             }
             slotsLabel.anchorX = 0.0f;
             slotsLabel.x = 100f;
-            slotsLabel.y = (float)(-25 + offsetY) + this._garageMoveUp;
+            slotsLabel.y = (-25 + offsetY) + this._garageMoveUp;
             for (int starIndex = 0; starIndex < this._garageCarsList[index]._slots; ++starIndex)
             {
                 FSprite star = new FSprite("star");
                 star.anchorX = 0.0f;
-                star.x = (float)(80 - starIndex * 17);
-                star.y = (float)(-23 + offsetY) + this._garageMoveUp;
+                star.x = 80 - starIndex * 17;
+                star.y = (-23 + offsetY) + this._garageMoveUp;
                 star.color = new CColor("yellow", 1f).color;
-                statsContainer.AddChild((FNode)star);
+                statsContainer.AddChild(star);
             }
             sizeLabel.anchorX = 0.0f;
             sizeLabel.x = 100f;
-            sizeLabel.y = (float)(-50 + offsetY) + this._garageMoveUp;
+            sizeLabel.y = (-50 + offsetY) + this._garageMoveUp;
             sizeValueLabel.anchorX = 1f;
             sizeValueLabel.x = 90f;
-            sizeValueLabel.y = (float)(-50 + offsetY) + this._garageMoveUp;
+            sizeValueLabel.y = (-50 + offsetY) + this._garageMoveUp;
             sizeValueLabel.color = new CColor("yellow", 1f).color;
             descriptionLabel.anchorY = 1f;
             descriptionLabel.x = 0.0f;
@@ -373,26 +373,26 @@ public class CPanelGarage
                 carContainer.y += 65f;
                 statsContainer.y += 70f;
             }
-            vehicleContainer.AddChild((FNode)this._garageCarsList[index]._car);
-            vehicleContainer.AddChild((FNode)garageCarsDriver);
+            vehicleContainer.AddChild(this._garageCarsList[index]._car);
+            vehicleContainer.AddChild(garageCarsDriver);
             if (this._garageCarsList[index]._showPlayer)
-                vehicleContainer.AddChild((FNode)playerSprite);
-            carContainer.AddChild((FNode)vehicleContainer);
-            statsContainer.AddChild((FNode)lifeLabel);
-            statsContainer.AddChild((FNode)firepowerLabel);
-            statsContainer.AddChild((FNode)durationLabel);
-            statsContainer.AddChild((FNode)slotsLabel);
-            statsContainer.AddChild((FNode)sizeLabel);
-            statsContainer.AddChild((FNode)sizeValueLabel);
-            carContainer.AddChild((FNode)statsContainer);
-            carContainer.AddChild((FNode)abilityTitleLabel);
-            carContainer.AddChild((FNode)abilityNameLabel);
-            carContainer.AddChild((FNode)descriptionLabel);
-            carContainer.AddChild((FNode)description2Label);
-            carContainer.AddChild((FNode)nameLabel);
+                vehicleContainer.AddChild(playerSprite);
+            carContainer.AddChild(vehicleContainer);
+            statsContainer.AddChild(lifeLabel);
+            statsContainer.AddChild(firepowerLabel);
+            statsContainer.AddChild(durationLabel);
+            statsContainer.AddChild(slotsLabel);
+            statsContainer.AddChild(sizeLabel);
+            statsContainer.AddChild(sizeValueLabel);
+            carContainer.AddChild(statsContainer);
+            carContainer.AddChild(abilityTitleLabel);
+            carContainer.AddChild(abilityNameLabel);
+            carContainer.AddChild(descriptionLabel);
+            carContainer.AddChild(description2Label);
+            carContainer.AddChild(nameLabel);
             if (index != this._garageCurrent)
                 carContainer.x = Main._gutterWidth;
-            this._garageContainer.AddChild((FNode)carContainer);
+            this._garageContainer.AddChild(carContainer);
             this._garageListContainers.Add(carContainer);
         }
         this.UpdateGoButton();
@@ -406,24 +406,24 @@ public class CPanelGarage
     public void MoveIn()
     {
         this._garageContainer.y = 0.0f;
-        Go.to((object)this._garageContainer, this._cmenu._panSpeed, new TweenConfig().floatProp("x", 0.0f).onComplete((System.Action<AbstractTween>)(tween =>
+        Go.to(this._garageContainer, this._cmenu._panSpeed, new TweenConfig().floatProp("x", 0.0f).onComplete(tween =>
         {
-            this._cmenu._currentMenu = "garage" + (object)this._garageNum;
+            this._cmenu._currentMenu = "garage" + this._garageNum;
             this.NavSet();
             this._cmenu.UpdateNav(true);
-        })));
+        }));
         this._currentGaragePanel = true;
     }
 
     private void MoveOut_Left()
     {
-        Go.to((object)this._garageContainer, this._cmenu._panSpeed, new TweenConfig().floatProp("x", -Main._gutterWidth).onComplete((System.Action<AbstractTween>)(tween => this._garageContainer.y = -Main._gutterHeight)));
+        Go.to(this._garageContainer, this._cmenu._panSpeed, new TweenConfig().floatProp("x", -Main._gutterWidth).onComplete(tween => this._garageContainer.y = -Main._gutterHeight));
         this._currentGaragePanel = false;
     }
 
     private void MoveOut_Right()
     {
-        Go.to((object)this._garageContainer, this._cmenu._panSpeed, new TweenConfig().floatProp("x", Main._gutterWidth).onComplete((System.Action<AbstractTween>)(tween => this.Empty())));
+        Go.to(this._garageContainer, this._cmenu._panSpeed, new TweenConfig().floatProp("x", Main._gutterWidth).onComplete(tween => this.Empty()));
         this._currentGaragePanel = false;
     }
 
@@ -498,8 +498,8 @@ public class CPanelGarage
             index = this._garageCurrent - 1;
         CSoundPlayer.PlayUIClick(0.8f);
         this._garageListContainers[index].x = -Main._gutterWidth;
-        Go.to((object)this._garageListContainers[this._garageCurrent], this._cmenu._panSpeed, new TweenConfig().floatProp("x", Main._gutterWidth));
-        Go.to((object)this._garageListContainers[index], this._cmenu._panSpeed, new TweenConfig().floatProp("x", 0.0f));
+        Go.to(this._garageListContainers[this._garageCurrent], this._cmenu._panSpeed, new TweenConfig().floatProp("x", Main._gutterWidth));
+        Go.to(this._garageListContainers[index], this._cmenu._panSpeed, new TweenConfig().floatProp("x", 0.0f));
         this._garageCurrent = index;
         this.UpdateGoButton();
     }
@@ -511,8 +511,8 @@ public class CPanelGarage
             index = this._garageCurrent + 1;
         CSoundPlayer.PlayUIClick(0.8f);
         this._garageListContainers[index].x = Main._gutterWidth;
-        Go.to((object)this._garageListContainers[this._garageCurrent], this._cmenu._panSpeed, new TweenConfig().floatProp("x", -Main._gutterWidth));
-        Go.to((object)this._garageListContainers[index], this._cmenu._panSpeed, new TweenConfig().floatProp("x", 0.0f));
+        Go.to(this._garageListContainers[this._garageCurrent], this._cmenu._panSpeed, new TweenConfig().floatProp("x", -Main._gutterWidth));
+        Go.to(this._garageListContainers[index], this._cmenu._panSpeed, new TweenConfig().floatProp("x", 0.0f));
         this._garageCurrent = index;
         this.UpdateGoButton();
     }
@@ -694,76 +694,76 @@ public class CPanelGarage
     private void HandleGarageColor1Release(FButton button)
     {
         CSoundPlayer.PlayUIClick(0.8f);
-        PlayerPrefs.SetString("playerContinueColor" + (object)(this._garageNum - 1), "vehicle1");
+        PlayerPrefs.SetString("playerContinueColor" + (this._garageNum - 1), "vehicle1");
         this.UpdateVechielColors();
     }
 
     private void HandleGarageColor2Release(FButton button)
     {
         CSoundPlayer.PlayUIClick(0.8f);
-        PlayerPrefs.SetString("playerContinueColor" + (object)(this._garageNum - 1), "vehicle2");
+        PlayerPrefs.SetString("playerContinueColor" + (this._garageNum - 1), "vehicle2");
         this.UpdateVechielColors();
     }
 
     private void HandleGarageColor3Release(FButton button)
     {
         CSoundPlayer.PlayUIClick(0.8f);
-        PlayerPrefs.SetString("playerContinueColor" + (object)(this._garageNum - 1), "vehicle3");
+        PlayerPrefs.SetString("playerContinueColor" + (this._garageNum - 1), "vehicle3");
         this.UpdateVechielColors();
     }
 
     private void HandleGarageColor4Release(FButton button)
     {
         CSoundPlayer.PlayUIClick(0.8f);
-        PlayerPrefs.SetString("playerContinueColor" + (object)(this._garageNum - 1), "vehicle4");
+        PlayerPrefs.SetString("playerContinueColor" + (this._garageNum - 1), "vehicle4");
         this.UpdateVechielColors();
     }
 
     private void HandleGarageColor5Release(FButton button)
     {
         CSoundPlayer.PlayUIClick(0.8f);
-        PlayerPrefs.SetString("playerContinueColor" + (object)(this._garageNum - 1), "vehicle5");
+        PlayerPrefs.SetString("playerContinueColor" + (this._garageNum - 1), "vehicle5");
         this.UpdateVechielColors();
     }
 
     private void HandleGarageColor6Release(FButton button)
     {
         CSoundPlayer.PlayUIClick(0.8f);
-        PlayerPrefs.SetString("playerContinueColor" + (object)(this._garageNum - 1), "vehicle6");
+        PlayerPrefs.SetString("playerContinueColor" + (this._garageNum - 1), "vehicle6");
         this.UpdateVechielColors();
     }
 
     private void HandleGarageColor7Release(FButton button)
     {
         CSoundPlayer.PlayUIClick(0.8f);
-        PlayerPrefs.SetString("playerContinueColor" + (object)(this._garageNum - 1), "vehicle7");
+        PlayerPrefs.SetString("playerContinueColor" + (this._garageNum - 1), "vehicle7");
         this.UpdateVechielColors();
     }
 
     private void HandleGarageColor8Release(FButton button)
     {
         CSoundPlayer.PlayUIClick(0.8f);
-        PlayerPrefs.SetString("playerContinueColor" + (object)(this._garageNum - 1), "vehicle8");
+        PlayerPrefs.SetString("playerContinueColor" + (this._garageNum - 1), "vehicle8");
         this.UpdateVechielColors();
     }
 
     private void HandleGarageColor9Release(FButton button)
     {
         CSoundPlayer.PlayUIClick(0.8f);
-        PlayerPrefs.SetString("playerContinueColor" + (object)(this._garageNum - 1), "vehicle9");
+        PlayerPrefs.SetString("playerContinueColor" + (this._garageNum - 1), "vehicle9");
         this.UpdateVechielColors();
     }
 
     private void HandleGarageColor10Release(FButton button)
     {
         CSoundPlayer.PlayUIClick(0.8f);
-        PlayerPrefs.SetString("playerContinueColor" + (object)(this._garageNum - 1), "vehicle10");
+        PlayerPrefs.SetString("playerContinueColor" + (this._garageNum - 1), "vehicle10");
         this.UpdateVechielColors();
     }
 
     private void UpdateVechielColors()
     {
         for (int index = 0; index < this._garageCarsList.Count; ++index)
-            this._garageCarsList[index]._car.color = new CColor(PlayerPrefs.GetString("playerContinueColor" + (object)(this._garageNum - 1)), 1f).color;
+            this._garageCarsList[index]._car.color = new CColor(PlayerPrefs.GetString("playerContinueColor" + (this._garageNum - 1)), 1f).color;
     }
 }

@@ -323,7 +323,7 @@ public class CScore {
             if(health <= 0) {
                 _hudBossHealthBar.scaleX = 0;
             } else {
-                float pct = (float)health/max;
+                float pct = health/max;
                 _hudBossHealthBar.width = _hudBossWidth*pct;
             }
         }

@@ -1384,13 +1384,13 @@ public class CMenu
 	private void HandleStartButtonRelease(FButton button)
 	{
 		_currentMenu = String.Empty;
-		float overlayY = UnityEngine.Random.Range (-Main._gutterHalfHeight, Main._gutterHalfHeight);
-		Go.to (_logoFlydaddy, 2f, new TweenConfig ().floatProp ("x", Main._gutterWidth * 2f, false).floatProp ("y", overlayY, false));
-		Go.to (_logoFlybabby1, 2f, new TweenConfig ().setDelay (0.2f).floatProp ("x", Main._gutterWidth * 2f, false).floatProp ("y", overlayY, false));
-		Go.to (_logoFlybabby2, 2f, new TweenConfig ().setDelay (0.4f).floatProp ("x", Main._gutterWidth * 2f, false).floatProp ("y", overlayY, false));
-		Go.to (_logoFlybabby3, 2f, new TweenConfig ().setDelay (0.6f).floatProp ("x", Main._gutterWidth * 2f, false).floatProp ("y", overlayY, false));
-		Go.to (_logoFlybabby4, 2f, new TweenConfig ().setDelay (0.8f).floatProp ("x", Main._gutterWidth * 2f, false).floatProp ("y", overlayY, false));
-		Go.to (_logoFlybabby5, 2f, new TweenConfig ().setDelay (2f).floatProp ("x", Main._gutterWidth * 2f, false).floatProp ("y", overlayY, false).onComplete ((tween) => {
+		float flyAwayY = UnityEngine.Random.Range (-Main._gutterHalfHeight, Main._gutterHalfHeight);
+		Go.to (_logoFlydaddy, 2f, new TweenConfig ().floatProp ("x", Main._gutterWidth * 2f, false).floatProp ("y", flyAwayY, false));
+		Go.to (_logoFlybabby1, 2f, new TweenConfig ().setDelay (0.2f).floatProp ("x", Main._gutterWidth * 2f, false).floatProp ("y", flyAwayY, false));
+		Go.to (_logoFlybabby2, 2f, new TweenConfig ().setDelay (0.4f).floatProp ("x", Main._gutterWidth * 2f, false).floatProp ("y", flyAwayY, false));
+		Go.to (_logoFlybabby3, 2f, new TweenConfig ().setDelay (0.6f).floatProp ("x", Main._gutterWidth * 2f, false).floatProp ("y", flyAwayY, false));
+		Go.to (_logoFlybabby4, 2f, new TweenConfig ().setDelay (0.8f).floatProp ("x", Main._gutterWidth * 2f, false).floatProp ("y", flyAwayY, false));
+		Go.to (_logoFlybabby5, 2f, new TweenConfig ().setDelay (2f).floatProp ("x", Main._gutterWidth * 2f, false).floatProp ("y", flyAwayY, false).onComplete ((tween) => {
 			_splashContainer.RemoveAllChildren();
 		}));
 		if (Main._gutterWidth < 875f) {

@@ -154,16 +154,16 @@ public class CPanelNewGame
 			this._newgamePlayers2.label.alpha = 0.5f;
 			this._newgamePlayers3.label.alpha = 0.5f;
 			this._newgamePlayers4.label.alpha = 0.5f;
-			int num = Main._numControllers + 1;
+			int maxPlayers = Main._numControllers + 1;
 			if (PlayerPrefs.GetInt("optionsControlsComputer") == 2)
 			{
-				num--;
+				maxPlayers--;
 			}
-			if (num > 4)
+			if (maxPlayers > 4)
 			{
-				num = 4;
+				maxPlayers = 4;
 			}
-			for (int i = 2; i <= num; i++)
+			for (int i = 2; i <= maxPlayers; i++)
 			{
 				switch (i)
 				{
@@ -195,10 +195,9 @@ public class CPanelNewGame
 			{
 				this._newgameControllerMessage1.text = "PLAYER 1 USING CONTROLLER 1";
 			}
-			if (num < 4)
+			if (maxPlayers < 4)
 			{
-				FLabel newgameControllerMessage = this._newgameControllerMessage1;
-				newgameControllerMessage.text += "\nPLEASE PLUG IN MORE CONTROLLERS AND\nRESTART GAME TO ENABLE NEW CONTROLLERS";
+				this._newgameControllerMessage1.text += "\nPLEASE PLUG IN MORE CONTROLLERS AND\nRESTART GAME TO ENABLE NEW CONTROLLERS";
 			}
 			this._newgameContainer.AddChild(this._newgameControllerMessage1);
 		}

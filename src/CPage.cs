@@ -299,11 +299,11 @@ public class CPage : FContainer
 
 		bool firstLines = true;
 
-		int cnt1 = 0;
+		int layerIndex = 0;
 
 		bool secondLines = true;
 		
-		int cnt2 = 0;
+		int lineIndex = 0;
 
 		foreach (string line in lines) 
 		{
@@ -317,11 +317,11 @@ public class CPage : FContainer
 
 				if (firstLines)
 				{
-					if (cnt2==0)
+					if (lineIndex==0)
 					{
 						_currentLevelName = line;
 					}
-					else if (cnt2==1)
+					else if (lineIndex==1)
 					{
 						_currentWaveName = line;
 					}
@@ -340,17 +340,17 @@ public class CPage : FContainer
 						{
 
 						}
-						_waveLayer[cnt1,i] = tmp;
+						_waveLayer[layerIndex,i] = tmp;
 					}
 
-					cnt1++;
+					layerIndex++;
 
 				}
 
 
 			}
 
-			cnt2++;
+			lineIndex++;
 
 		}
 

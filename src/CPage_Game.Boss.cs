@@ -445,8 +445,8 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 		{
 			float posX = _bossMonster.x;
 			float posY = _bossMonster.y;
-			float angleR = UnityEngine.Mathf.Atan2(posY, posX) * 180 / (float)System.Math.PI;
-			float angleRR = angleR * ((float)System.Math.PI / 180.0f);
+			float angleD = UnityEngine.Mathf.Atan2(posY, posX) * 180 / (float)System.Math.PI;
+			float angleR = angleD * ((float)System.Math.PI / 180.0f);
 			float newDistance = Main._gutterHalfHeight - 10;
 			
 			if(_cvehicleMovementRange < newDistance)
@@ -457,8 +457,8 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 			if(_bossMonster._health <= _bossMonster._healthMax * 0.9f && !_bossClone1Switch)
 			{
 				// New Clone Position
-				posX = (newDistance) * (float)System.Math.Cos(angleRR);
-				posY = (newDistance) * (float)System.Math.Sin(angleRR);							
+				posX = (newDistance) * (float)System.Math.Cos(angleR);
+				posY = (newDistance) * (float)System.Math.Sin(angleR);							
 				
 				_bossClone1 = CMonster_Create("boss4clone", posX, posY);
 				_bossClone1.scale = 0.5f * Futile.resourceScale;
@@ -471,8 +471,8 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 			if(_bossMonster._health <= _bossMonster._healthMax * 0.7f && !_bossClone2Switch)
 			{
 				// New Clone Position
-				posX = (newDistance - 50) * (float)System.Math.Cos(angleRR);
-				posY = (newDistance - 50) * (float)System.Math.Sin(angleRR);							
+				posX = (newDistance - 50) * (float)System.Math.Cos(angleR);
+				posY = (newDistance - 50) * (float)System.Math.Sin(angleR);							
 
 				_bossClone2 = CMonster_Create("boss4clone", posX, posY);
 				_bossClone2.scale = 0.5f * Futile.resourceScale;
@@ -485,8 +485,8 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 			if(_bossMonster._health <= _bossMonster._healthMax * 0.4f && !_bossClone3Switch)
 			{
 				// New Clone Position
-				posX = (newDistance - 100) * (float)System.Math.Cos(angleRR);
-				posY = (newDistance - 100) * (float)System.Math.Sin(angleRR);							
+				posX = (newDistance - 100) * (float)System.Math.Cos(angleR);
+				posY = (newDistance - 100) * (float)System.Math.Sin(angleR);							
 
 				_bossClone3 = CMonster_Create("boss4clone", posX, posY);
 				_bossClone3.scale = 0.5f * Futile.resourceScale;

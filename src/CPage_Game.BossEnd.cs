@@ -13,8 +13,8 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface {
             _cplayers[i].CPowerup_ResetWeapon(true, true);
 
             bool trophyGold = false;
-            float val80 = ((float)_cplayers[i]._healthCount / (float)_cplayers[i]._healthCountMax) * 100.0f;
-            if(_cplayers[i]._healthCount == 1 || val80 < 25.0f)
+            float healthPercent = ((float)_cplayers[i]._healthCount / (float)_cplayers[i]._healthCountMax) * 100.0f;
+            if(_cplayers[i]._healthCount == 1 || healthPercent < 25.0f)
                 trophyGold= true;
 
             /* Dead - No Trophy :-(

@@ -142,7 +142,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 								angle = angle - 180 - rotation * 2;
 							}
 							
-							bullet._radians = 0.017453292f * angle;
+							bullet._radians = angle * Mathf.Deg2Rad;
 							bullet.rotation = angle - 180 + 90;
 							
 							//Effects
@@ -233,7 +233,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 								{
 									float rotation = Mathf.Atan2(0 - monster.y, 0 - monster.x)*180/3.1415927f;
 									rotation += UnityEngine.Random.Range(140,220);
-									monster._radians = rotation * 0.017453292f;
+									monster._radians = rotation * Mathf.Deg2Rad;
 									monster._posX = monster.x + (((Main._gutterHeight*2)) * Mathf.Cos(monster._radians));
 									monster._posY = monster.y + (((Main._gutterHeight*2)) * Mathf.Sin(monster._radians));
 									monster._deflected = true; //only want to deflect once for this item
@@ -337,8 +337,8 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 	
 				if(powerup._crate != null && bullet._canCollide == true && powerup.x >= -Main._gutterHalfWidth - 25 && powerup.x <= Main._gutterHalfWidth + 25 && powerup.y >= -Main._gutterHalfHeight - 25 && powerup.y <= Main._gutterHalfHeight + 25)
 				{
-					CPowerupCrate monster = powerup._crate;
-					powerupCollider = monster.localRect.CloneAndOffset(monster.x, monster.y);
+					CPowerupCrate crate = powerup._crate;
+					powerupCollider = crate.localRect.CloneAndOffset(crate.x, crate.y);
 				
 					if(powerupCollider.CheckIntersect(bulletRect))
 					{
@@ -515,7 +515,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 				for(int i = -3; i < 4; i++)
 				{
 					float rotation = (player._cplayerGunner.rotation + 90 + (i*8)) % 360;
-					float radians = rotation*0.017453292f;
+					float radians = rotation*Mathf.Deg2Rad;
 					
 					if(_cbulletsPool.Count == 0)
 					{
@@ -543,7 +543,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 				for(int i = -1; i < 2; i++)
 				{
 					float rotation = (player._cplayerGunner.rotation + 90 + (i*12)) % 360;
-					float radians = rotation*0.017453292f;
+					float radians = rotation*Mathf.Deg2Rad;
 					
 					if(_cbulletsPool.Count == 0)
 					{
@@ -613,7 +613,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 					}
 					
 					
-					float radians = rotation*0.017453292f;
+					float radians = rotation*Mathf.Deg2Rad;
 					
 					cbullet._radians = radians;
 					cbullet._player = player;
@@ -629,7 +629,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 			else if(type == "prox")
 			{
 				float rotation = UnityEngine.Random.Range(0f, 360f);
-				float radians = rotation*0.017453292f;
+				float radians = rotation*Mathf.Deg2Rad;
 				
 				if(_cbulletsPool.Count == 0)
 				{
@@ -662,7 +662,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 				CBullet cbullet = _cbulletsPool.Unshift();
 				cbullet._type = type;
 				cbullet.Reset();
-				cbullet._radians = angle*0.017453292f;
+				cbullet._radians = angle*Mathf.Deg2Rad;
 				
 				if(type == "swarmer" && _cmonsters.Count > 0)
 				{
@@ -682,7 +682,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 			else if(type == "sentry")
 			{
 				float rotation = (player._sentrySprite.rotation+90) % 360;
-				float radians = rotation*0.017453292f;
+				float radians = rotation*Mathf.Deg2Rad;
 				
 				if(_cbulletsPool.Count == 0)
 				{
@@ -710,7 +710,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 				{
 					rotation += UnityEngine.Random.Range(-4,4);
 				}
-				float radians = rotation*0.017453292f;
+				float radians = rotation*Mathf.Deg2Rad;
 				
 				if(_cbulletsPool.Count == 0)
 				{

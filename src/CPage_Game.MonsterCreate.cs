@@ -46,7 +46,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 			
 			bool badPos = false;
 			bool defaultPos = false;
-			bool lpBossProjectile = false;
+			bool defaultAim = false;
 			
 			switch ( monster ) {
 				// WASPS - SIDES
@@ -64,7 +64,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 					}
 					
 					_lastDefaultPos = new Vector2 ( posX, posY );
-					angleD = Mathf.Atan2(playerY-posY,playerX-posX) * 180 / 3.14159274f;
+					angleD = Mathf.Atan2(playerY-posY,playerX-posX) * 180 / Mathf.PI;
 					angleR = angleD * Mathf.Deg2Rad;
 				}
 				break;
@@ -103,7 +103,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 				
 				_ceffectsController.Particles_Blast ( "purple", posX, posY, "shock", 0, 0 );
 				
-				angleD = Mathf.Atan2 ( playerY-posY, playerX-posX ) * 180 / 3.14159274f;
+				angleD = Mathf.Atan2 ( playerY-posY, playerX-posX ) * 180 / Mathf.PI;
 				angleR = angleD * Mathf.Deg2Rad;
 				
 				CSoundPlayer.PlayMonsterShock ();
@@ -115,7 +115,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 				
 				_ceffectsController.Particles_Blast ( "pink", posX, posY, "shock", 0, 0 );
 				
-				angleD = Mathf.Atan2 ( playerY-posY, playerX-posX ) * 180 / 3.14159274f;
+				angleD = Mathf.Atan2 ( playerY-posY, playerX-posX ) * 180 / Mathf.PI;
 				angleR = angleD * Mathf.Deg2Rad;
 				
 				CSoundPlayer.PlayMonsterShock ();
@@ -127,7 +127,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 				
 				_ceffectsController.Particles_Blast ( "yellow", posX, posY, "shock", 0, 0 );
 				
-				angleD = Mathf.Atan2 ( playerY-posY, playerX-posX ) * 180 / 3.14159274f;
+				angleD = Mathf.Atan2 ( playerY-posY, playerX-posX ) * 180 / Mathf.PI;
 				angleR = angleD * Mathf.Deg2Rad;
 				
 				CSoundPlayer.PlayMonsterShock ();
@@ -156,7 +156,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 				
 				_ceffectsController.Particles_Blast ( "yellow", posX, posY, "normal", 0, 0 );
 				
-				angleD = Mathf.Atan2 ( playerY-posY, playerX-posX ) * 180 / 3.14159274f;
+				angleD = Mathf.Atan2 ( playerY-posY, playerX-posX ) * 180 / Mathf.PI;
 				angleR = angleD * Mathf.Deg2Rad;
 				
 				CSoundPlayer.PlayMonsterShock ();
@@ -165,7 +165,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 				case "projectile-boss5" :
 				_ceffectsController.Particles_Blast ( "aqua", posX, posY, "shock", 0, 0 );
 				
-				angleD = Mathf.Atan2 ( playerY-posY, playerX-posX ) * 180 / 3.14159274f;
+				angleD = Mathf.Atan2 ( playerY-posY, playerX-posX ) * 180 / Mathf.PI;
 				angleR = angleD * Mathf.Deg2Rad;
 				
 				CSoundPlayer.PlayMonsterShock ();
@@ -195,7 +195,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 					
 					_lastJockPos = new Vector2 ( posX, posY );
 					
-					angleD = Mathf.Atan2(posY-playerY,posX-playerX) * 180 / 3.14159274f; 
+					angleD = Mathf.Atan2(posY-playerY,posX-playerX) * 180 / Mathf.PI; 
 					angleR = angleD * Mathf.Deg2Rad;
 				}
 				else {
@@ -222,7 +222,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 					
 					_lastCagePos = new Vector2 ( posX, posY );
 					
-					angleD = Mathf.Atan2 ( playerY-posY, playerX-posX ) * 180 / 3.14159274f;
+					angleD = Mathf.Atan2 ( playerY-posY, playerX-posX ) * 180 / Mathf.PI;
 					angleR = angleD * Mathf.Deg2Rad;
 				}
 				else {
@@ -348,7 +348,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 				
 				_lastDefaultPos = new Vector2 ( posX, posY );
 				
-				angleD = Mathf.Atan2(playerY-posY,playerX-posX) * 180 / 3.14159274f;
+				angleD = Mathf.Atan2(playerY-posY,playerX-posX) * 180 / Mathf.PI;
 				angleR = angleD * Mathf.Deg2Rad;
 				break;
 				
@@ -406,7 +406,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 				
 				_lastDefaultPos = new Vector2 ( posX, posY );
 				
-				angleD = Mathf.Atan2(playerY-posY,playerX-posX) * 180 / 3.14159274f;
+				angleD = Mathf.Atan2(playerY-posY,playerX-posX) * 180 / Mathf.PI;
 				angleR = angleD * Mathf.Deg2Rad;
 			}
 			
@@ -419,7 +419,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 					playerX = player._cplayerCarContainer.x;
 					playerY = player._cplayerCarContainer.y;
 					
-					angleD = Mathf.Atan2(playerY-posY,playerX-posX) * 180 / 3.14159274f;
+					angleD = Mathf.Atan2(playerY-posY,playerX-posX) * 180 / Mathf.PI;
 					angleR = angleD * Mathf.Deg2Rad;
 					
 					playerX = posX + (Main._gutterHeight*2)*Mathf.Cos( angleR );
@@ -530,7 +530,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 				break;
 				
 				case "slimebabby" :
-				angleD = Mathf.Atan2 ( player._cplayerCarContainer.y-posY, player._cplayerCarContainer.x-posX ) * 180 / 3.14159274f;
+				angleD = Mathf.Atan2 ( player._cplayerCarContainer.y-posY, player._cplayerCarContainer.x-posX ) * 180 / Mathf.PI;
 				angleD += UnityEngine.Random.Range ( 100, 260 );
 				angleR = angleD * Mathf.Deg2Rad;
 				
@@ -573,7 +573,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 					playerY = UnityEngine.Random.Range ( player._cplayerCarContainer.y-125, player._cplayerCarContainer.y+125 );
 				}
 				
-				angleD = Mathf.Atan2 ( playerY-posY, playerX-posX ) * 180 / 3.14159274f;
+				angleD = Mathf.Atan2 ( playerY-posY, playerX-posX ) * 180 / Mathf.PI;
 				
 				if ( monster.Contains ( "projectile-boss" ) ) {
 					switch ( _bossProjectileCount ) {
@@ -619,17 +619,17 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 				break;
 				
 				default :
-				lpBossProjectile = true;
+				defaultAim = true;
 				break;
 			}
 			
-			if ( lpBossProjectile == true ) {
+			if ( defaultAim == true ) {
 				if ( Main._platformPC == true ) {
-					angleD = Mathf.Atan2(UnityEngine.Random.Range ( -100f, 100f )-posY,UnityEngine.Random.Range ( -100f, 100f )-posX) * 180 / 3.14159274f; 
+					angleD = Mathf.Atan2(UnityEngine.Random.Range ( -100f, 100f )-posY,UnityEngine.Random.Range ( -100f, 100f )-posX) * 180 / Mathf.PI; 
 					angleR = angleD * Mathf.Deg2Rad;
 				}
 				else {
-					angleD = Mathf.Atan2(player._cplayerCarContainer.y-posY,player._cplayerCarContainer.x-posX) * 180 / 3.14159274f; 
+					angleD = Mathf.Atan2(player._cplayerCarContainer.y-posY,player._cplayerCarContainer.x-posX) * 180 / Mathf.PI; 
 					angleR = angleD * Mathf.Deg2Rad;
 				}
 			}

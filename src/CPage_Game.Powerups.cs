@@ -29,14 +29,14 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 			
 			if (cmonster._type == "slime" && cmonster._champion == false)
 			{
-				float offsetRadians = UnityEngine.Random.Range(0f, 360f);
+				float angleOffset = UnityEngine.Random.Range(0f, 360f);
 				int babies = UnityEngine.Random.Range(3, 6);
 				
 				for (int i = 0; i < babies; i++)
 				{
-					float radians = (360f / babies * i) + offsetRadians;
+					float angle = (360f / babies * i) + angleOffset;
 					
-					CMonster_Create("slimebabby", cmonster.x, cmonster.y, cmonster._type, radians, player);
+					CMonster_Create("slimebabby", cmonster.x, cmonster.y, cmonster._type, angle, player);
 				}
 			}
 			else if (cmonster._type == "gasbag" && cmonster._champion == false)
@@ -53,14 +53,14 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 				
 				if (Main._platformPC)
 				{
-					float offsetRadians = UnityEngine.Random.Range(0f, 360f);
+					float angleOffset = UnityEngine.Random.Range(0f, 360f);
 					int babies = 5;
 					
 					for (int i = 0; i < babies; i++)
 					{
-						float radians = (360f / babies * i) + offsetRadians;
+						float angle = (360f / babies * i) + angleOffset;
 						
-						CMonster_Create("projectile-fireball1", cmonster.x, cmonster.y, cmonster._type, radians, null);
+						CMonster_Create("projectile-fireball1", cmonster.x, cmonster.y, cmonster._type, angle, null);
 					}
 				}
 			}
@@ -76,14 +76,14 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 
 				if (Main._platformPC)
 				{
-					float offsetRadians = UnityEngine.Random.Range(0f, 360f);
+					float angleOffset = UnityEngine.Random.Range(0f, 360f);
 					int babies = 7;
 					
 					for (int i = 0; i < babies; i++)
 					{
-						float radians = (360f / babies * i) + offsetRadians;
+						float angle = (360f / babies * i) + angleOffset;
 						
-						CMonster_Create("projectile-fireball2", cmonster.x, cmonster.y, cmonster._type, radians, null);
+						CMonster_Create("projectile-fireball2", cmonster.x, cmonster.y, cmonster._type, angle, null);
 					}
 				}
 			}
@@ -101,14 +101,14 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 				 
 					_fcam.shake(10.0f, 0.5f);
 					
-					float offsetRadians = UnityEngine.Random.Range(0f, 360f);
+					float angleOffset = UnityEngine.Random.Range(0f, 360f);
 					int babies = 12;
 					
 					for (int i = 0; i < babies; i++)
 					{
-						float radians = (360f / babies * i) + offsetRadians;
+						float angle = (360f / babies * i) + angleOffset;
 						
-						CMonster_Create("projectile-fireball4", cmonster.x, cmonster.y, cmonster._type, radians, null);
+						CMonster_Create("projectile-fireball4", cmonster.x, cmonster.y, cmonster._type, angle, null);
 					}
 				}
 			}
@@ -392,19 +392,19 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 		
 		if (_cpowerupsPool.Count > 0)
 		{			
-			bool canSpawnHealth = true;
+			bool canSpawn = true;
 			
 			if (_currentLevel == 2 && _currentWave == 5 && _bossMonster != null)
 			{
-				canSpawnHealth = false;	
+				canSpawn = false;	
 				
 				if (_bossMonster._sprite._stage3 == true)
 				{
-					canSpawnHealth = true;
+					canSpawn = true;
 				}
 			}
 			
-			if (canSpawnHealth == true)
+			if (canSpawn == true)
 			{
 				float angleY = 0;
 				float newX = 0;
@@ -436,7 +436,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 					newY = UnityEngine.Random.Range(-Main._gutterHalfHeight, Main._gutterHalfHeight);
 					
 					angleY = Mathf.Atan2(dirY - newY, dirX - newX) * 180 / 3.1415927f;		
-					outradians = angleY * 0.017453292f;
+					outradians = angleY * Mathf.Deg2Rad;
 					
 					newX = (Main._gutterHalfWidth + 200) * (float)Math.Cos(outradians);
 					newY = (Main._gutterHalfHeight + 200) * (float)Math.Sin(outradians);
@@ -447,7 +447,7 @@ public partial class CPage_Game : CPage, FMultiTouchableInterface
 				dirY = -newY + UnityEngine.Random.Range(-200, 200);
 															
 				angleY = Mathf.Atan2(dirY - newY, dirX - newX) * 180 / 3.1415927f;		
-				outradians = angleY * 0.017453292f;
+				outradians = angleY * Mathf.Deg2Rad;
 				
 				CPowerup cpowerup = _cpowerupsPool.Unshift();
 							

@@ -14,118 +14,118 @@ public partial class CPage_Game : CPage,FMultiTouchableInterface
 				// Phase - began
 				if (fTouch.phase == TouchPhase.Began) {
 					
-					CPlayer f = _cplayers[0];
-					Vector2 posGlobalVector2One = f._itemSlot1.GlobalToLocal(fTouch.position);
-					Vector2 posGlobalVector2Two = f._itemSlot2.GlobalToLocal(fTouch.position);
-					Vector2 posGlobalVector2Three = f._itemSlot3.GlobalToLocal(fTouch.position);
-					Vector2 posGlobalVector2Four = f._itemSlot4.GlobalToLocal(fTouch.position);
-					Vector2 posGlobalVector2Five = f._itemSlot5.GlobalToLocal(fTouch.position);
-					Vector2 posGlobalVector2Six = f._itemSlot6.GlobalToLocal(fTouch.position);
-					Vector2 posGlobalVector2Special = f._specialSlot.GlobalToLocal(fTouch.position);
+					CPlayer player = _cplayers[0];
+					Vector2 posLocalVector2One = player._itemSlot1.GlobalToLocal(fTouch.position);
+					Vector2 posLocalVector2Two = player._itemSlot2.GlobalToLocal(fTouch.position);
+					Vector2 posLocalVector2Three = player._itemSlot3.GlobalToLocal(fTouch.position);
+					Vector2 posLocalVector2Four = player._itemSlot4.GlobalToLocal(fTouch.position);
+					Vector2 posLocalVector2Five = player._itemSlot5.GlobalToLocal(fTouch.position);
+					Vector2 posLocalVector2Six = player._itemSlot6.GlobalToLocal(fTouch.position);
+					Vector2 posLocalVector2Special = player._specialSlot.GlobalToLocal(fTouch.position);
 					
 					// Check item and special slots
-					if (f._itemSlot1.textureRect.Contains(posGlobalVector2One) || f._itemSlot2.textureRect.Contains(posGlobalVector2Two) || f._itemSlot3.textureRect.Contains(posGlobalVector2Three) || f._itemSlot4.textureRect.Contains(posGlobalVector2Four) || f._itemSlot5.textureRect.Contains(posGlobalVector2Five) || f._itemSlot6.textureRect.Contains(posGlobalVector2Six) || f._specialSlot.textureRect.Contains(posGlobalVector2Special)) {
+					if (player._itemSlot1.textureRect.Contains(posLocalVector2One) || player._itemSlot2.textureRect.Contains(posLocalVector2Two) || player._itemSlot3.textureRect.Contains(posLocalVector2Three) || player._itemSlot4.textureRect.Contains(posLocalVector2Four) || player._itemSlot5.textureRect.Contains(posLocalVector2Five) || player._itemSlot6.textureRect.Contains(posLocalVector2Six) || player._specialSlot.textureRect.Contains(posLocalVector2Special)) {
 						if (_allowRotation == true) {
 							// Reset rotation pad
 							_allowRotation = false;
 	
 							// Do player one
-							if (f._itemSlot1.textureRect.Contains(posGlobalVector2One)) {
-								switch (f._itemSlot1.element.name) {
+							if (player._itemSlot1.textureRect.Contains(posLocalVector2One)) {
+								switch (player._itemSlot1.element.name) {
 									case "weapon-slot-nuke-1":
-										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, f._itemSlot1.x, f._itemSlot1.y, new CColor("green",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
+										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, player._itemSlot1.x, player._itemSlot1.y, new CColor("green",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
 										_cplayers[0].NukeFire();
 										break;
 									case "weapon-slot-bomb-1":
-										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, f._itemSlot1.x, f._itemSlot1.y, new CColor("red",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
+										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, player._itemSlot1.x, player._itemSlot1.y, new CColor("red",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
 										_cplayers[0].BombFire();
 										break;
 									case "weapon-slot-shield-1":
-										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, f._itemSlot1.x, f._itemSlot1.y, new CColor("cyan",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
+										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, player._itemSlot1.x, player._itemSlot1.y, new CColor("cyan",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
 										_cplayers[0].ShieldFire();
 										break;
 								}
-							} else if (f._itemSlot2.textureRect.Contains(posGlobalVector2Two)) {
-								switch (f._itemSlot2.element.name) {
+							} else if (player._itemSlot2.textureRect.Contains(posLocalVector2Two)) {
+								switch (player._itemSlot2.element.name) {
 									case "weapon-slot-nuke-1":
-										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, f._itemSlot2.x, f._itemSlot2.y, new CColor("green",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
+										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, player._itemSlot2.x, player._itemSlot2.y, new CColor("green",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
 										_cplayers[0].NukeFire();
 										break;
 									case "weapon-slot-bomb-1":
-										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, f._itemSlot2.x, f._itemSlot2.y, new CColor("red",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
+										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, player._itemSlot2.x, player._itemSlot2.y, new CColor("red",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
 										_cplayers[0].BombFire();
 										break;
 									case "weapon-slot-shield-1":
-										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, f._itemSlot2.x, f._itemSlot2.y, new CColor("cyan",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
+										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, player._itemSlot2.x, player._itemSlot2.y, new CColor("cyan",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
 										_cplayers[0].ShieldFire();
 										break;
 								}
-							} else if (f._itemSlot3.textureRect.Contains(posGlobalVector2Three)) {
-								switch (f._itemSlot3.element.name) {
+							} else if (player._itemSlot3.textureRect.Contains(posLocalVector2Three)) {
+								switch (player._itemSlot3.element.name) {
 									case "weapon-slot-nuke-1":
-										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, f._itemSlot3.x, f._itemSlot3.y, new CColor("green",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
+										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, player._itemSlot3.x, player._itemSlot3.y, new CColor("green",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
 										_cplayers[0].NukeFire();
 										break;
 									case "weapon-slot-bomb-1":
-										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, f._itemSlot3.x, f._itemSlot3.y, new CColor("red",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
+										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, player._itemSlot3.x, player._itemSlot3.y, new CColor("red",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
 										_cplayers[0].BombFire();
 										break;
 									case "weapon-slot-shield-1":
-										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, f._itemSlot3.x, f._itemSlot3.y, new CColor("cyan",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
+										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, player._itemSlot3.x, player._itemSlot3.y, new CColor("cyan",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
 										_cplayers[0].ShieldFire();
 										break;
 								}
-							} else if (f._itemSlot4.textureRect.Contains(posGlobalVector2Four)) {
-								switch (f._itemSlot4.element.name) {
+							} else if (player._itemSlot4.textureRect.Contains(posLocalVector2Four)) {
+								switch (player._itemSlot4.element.name) {
 									case "weapon-slot-nuke-1":
-										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, f._itemSlot4.x, f._itemSlot4.y, new CColor("green",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
+										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, player._itemSlot4.x, player._itemSlot4.y, new CColor("green",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
 										_cplayers[0].NukeFire();
 										break;
 									case "weapon-slot-bomb-1":
-										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, f._itemSlot4.x, f._itemSlot4.y, new CColor("red",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
+										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, player._itemSlot4.x, player._itemSlot4.y, new CColor("red",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
 										_cplayers[0].BombFire();
 										break;
 									case "weapon-slot-shield-1":
-										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, f._itemSlot4.x, f._itemSlot4.y, new CColor("cyan",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
+										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, player._itemSlot4.x, player._itemSlot4.y, new CColor("cyan",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
 										_cplayers[0].ShieldFire();
 										break;
 								}
-							} else if (f._itemSlot5.textureRect.Contains(posGlobalVector2Five)) {
-								switch (f._itemSlot5.element.name) {
+							} else if (player._itemSlot5.textureRect.Contains(posLocalVector2Five)) {
+								switch (player._itemSlot5.element.name) {
 									case "weapon-slot-nuke-1":
-										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, f._itemSlot5.x, f._itemSlot5.y, new CColor("green",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
+										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, player._itemSlot5.x, player._itemSlot5.y, new CColor("green",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
 										_cplayers[0].NukeFire();
 										break;
 									case "weapon-slot-bomb-1":
-										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, f._itemSlot5.x, f._itemSlot5.y, new CColor("red",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
+										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, player._itemSlot5.x, player._itemSlot5.y, new CColor("red",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
 										_cplayers[0].BombFire();
 										break;
 									case "weapon-slot-shield-1":
-										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, f._itemSlot5.x, f._itemSlot5.y, new CColor("cyan",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
+										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, player._itemSlot5.x, player._itemSlot5.y, new CColor("cyan",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
 										_cplayers[0].ShieldFire();
 										break;
 								}
-							} else if (f._itemSlot6.textureRect.Contains(posGlobalVector2Six)) {
-								switch (f._itemSlot6.element.name) {
+							} else if (player._itemSlot6.textureRect.Contains(posLocalVector2Six)) {
+								switch (player._itemSlot6.element.name) {
 									case "weapon-slot-nuke-1":
-										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, f._itemSlot6.x, f._itemSlot6.y, new CColor("green",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
+										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, player._itemSlot6.x, player._itemSlot6.y, new CColor("green",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
 										_cplayers[0].NukeFire();
 										break;
 									case "weapon-slot-bomb-1":
-										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, f._itemSlot6.x, f._itemSlot6.y, new CColor("red",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
+										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, player._itemSlot6.x, player._itemSlot6.y, new CColor("red",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
 										_cplayers[0].BombFire();
 										break;
 									case "weapon-slot-shield-1":
-										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, f._itemSlot6.x, f._itemSlot6.y, new CColor("cyan",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
+										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, player._itemSlot6.x, player._itemSlot6.y, new CColor("cyan",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);									
 										_cplayers[0].ShieldFire();
 										break;
 								}
-							} else if (f._specialSlot.textureRect.Contains(posGlobalVector2Special)) {
+							} else if (player._specialSlot.textureRect.Contains(posLocalVector2Special)) {
 									if (_cplayers[0]._cvehicle._ability == false && _cplayers[0]._cvehicle._abilityTimer <= 0){
 										_cplayers[0].AbilityFire();
-										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, f._specialSlot.x, f._specialSlot.y, new CColor("purple-special",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);
-										Go.to(f._specialSlot, 0.25f, new TweenConfig().floatProp("scale", 0, false).setEaseType(EaseType.BackInOut).onComplete(t => {
-											f._specialSlot.alpha = 0;
+										_ceffectsController.Effect_New("touch", 7, "weapon-slot-use", false, false, 0.08f, player._specialSlot.x, player._specialSlot.y, new CColor("purple-special",1f).color, false, 0f, 0f, false, 0f, string.Empty, false, 1f, "middle", true, 0f, 0f);
+										Go.to(player._specialSlot, 0.25f, new TweenConfig().floatProp("scale", 0, false).setEaseType(EaseType.BackInOut).onComplete(t => {
+											player._specialSlot.alpha = 0;
 										}));
 									}	
 							}
@@ -136,8 +136,8 @@ public partial class CPage_Game : CPage,FMultiTouchableInterface
 					for (int j = _cpowerups.Count-1; j >= 0; j--) {
 						CPowerup u = _cpowerups[j];					
 						if (u._crate == null) {
-							Vector2 posGlobalVector2 = u.GlobalToLocal(fTouch.position);
-							if (u.textureRect.Contains(posGlobalVector2)) {
+							Vector2 posLocalVector2 = u.GlobalToLocal(fTouch.position);
+							if (u.textureRect.Contains(posLocalVector2)) {
 								_allowRotation = false;
 								_cplayers[0].CPowerup_Activate(u); break;
 							}
@@ -172,7 +172,7 @@ public partial class CPage_Game : CPage,FMultiTouchableInterface
 							_rotateCompass.SetPosition(fTouch.position);
 							_cplayers[0]._cplayerGunner.rotation = _cplayers[0]._cplayerLastRotation;
 						} else if (fTouch.phase == TouchPhase.Moved && fTouch.position != _rotateCompass.GetPosition()) {
-							_cplayers[0]._cplayerGunner.rotation =  -(57.29578f * Mathf.Atan2(fTouch.position.y - _rotateCompass.y, fTouch.position.x - _rotateCompass.x)) + 90f;;
+							_cplayers[0]._cplayerGunner.rotation =  -(57.29578f * Mathf.Atan2(fTouch.position.y - _rotateCompass.y, fTouch.position.x - _rotateCompass.x)) + 90f;
 							_cplayers[0]._cplayerLastRotation = _cplayers[0]._cplayerGunner.rotation;
 						}
 					}

@@ -97,11 +97,11 @@ public void CWave_Update ()
 
 				if (!_isSurvival)
 				{
-					if (_cwavepowerups[_cwavepowerupIndex]._field1 == "1")
+					if (_cwavepowerups[_cwavepowerupIndex]._tier == "1")
 					{
 						powerupTier = "normal";
 					}
-					else if (_cwavepowerups[_cwavepowerupIndex]._field1 == "2")
+					else if (_cwavepowerups[_cwavepowerupIndex]._tier == "2")
 					{
 						powerupTier = "gold";
 					}
@@ -601,9 +601,9 @@ public void CWave_End(int level, int wave, string levelName, string waveName, bo
 
 	for (int i = 0; i < _numPlayers; i++)
 	{
-		float lowHealth = ((float)_cplayers[i]._healthCount / (float)_cplayers[i]._healthCountMax) * 100;
+		float healthPercent = ((float)_cplayers[i]._healthCount / (float)_cplayers[i]._healthCountMax) * 100;
 
-		if (_cplayers[i]._healthCount > 0 && (_cplayers[i]._healthCount == 1 || lowHealth < 25))
+		if (_cplayers[i]._healthCount > 0 && (_cplayers[i]._healthCount == 1 || healthPercent < 25))
 		{
 			lowHealthCheck = true;
 		}

@@ -106,7 +106,7 @@ public class CPanelDebug
 		
 		_menuSkipContainer.x = Main._gutterWidth;
 		
-		UpdateMusicButtons();
+		UpdatePCButtons();
 		
 		_hudController._pauseContainer.AddChild(_menuSkipContainer);
 	}
@@ -182,7 +182,7 @@ public class CPanelDebug
 		Main.instance.GoToPage(PageType.CPage_Title);
 	}
 	
-	private void UpdateMusicButtons()
+	private void UpdatePCButtons()
 	{
 		if (Main._platformPC) {
 			_debugPCButtonOn.alpha = 1.0f;

@@ -50,15 +50,15 @@ public class CPanelMain
                 this._menuContinueLabel.anchorX = 0;
                 this._menuContinueLabel.x = -Main._gutterHalfWidth + 100f;
                 this._menuContinueLabel.y = 230f;
-                string stuffDiff = string.Empty;
+                string difficultyName = string.Empty;
                 switch (PlayerPrefs.GetInt("playerContinueDifficulty"))
                 {
-                    case 1: stuffDiff = "NORMAL"; break;
-                    case 2: stuffDiff = "HARD"; break;
-                    case 3: stuffDiff = "HELL"; break;
-                    case 4: stuffDiff = "CHAOS"; break;
+                    case 1: difficultyName = "NORMAL"; break;
+                    case 2: difficultyName = "HARD"; break;
+                    case 3: difficultyName = "HELL"; break;
+                    case 4: difficultyName = "CHAOS"; break;
                 }
-                this._menuContinueLabel.text = Main.instance.languageManager.GetTextValue("General.Level").ToUpper() + " " + PlayerPrefs.GetInt("playerContinueLevel") + " - " + Main.instance.languageManager.GetTextValue("General.Wave").ToUpper() + " " + PlayerPrefs.GetInt("playerContinueWave") + " - " + stuffDiff + " \n";
+                this._menuContinueLabel.text = Main.instance.languageManager.GetTextValue("General.Level").ToUpper() + " " + PlayerPrefs.GetInt("playerContinueLevel") + " - " + Main.instance.languageManager.GetTextValue("General.Wave").ToUpper() + " " + PlayerPrefs.GetInt("playerContinueWave") + " - " + difficultyName + " \n";
                 if (PlayerPrefs.GetFloat("playerContinueScore0") > 0)
                 {
                     this._menuContinueLabel.text += Main.instance.languageManager.GetTextValue("General.Score").ToUpper() + ": " + PlayerPrefs.GetFloat("playerContinueScore0").ToString("#,##0");

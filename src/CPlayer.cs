@@ -1381,15 +1381,15 @@ public class CPlayer
 							!this._game._cplayers[i]._ghost &&
 							this._game._cplayers[i]._playerNum != this._playerNum)
 						{
-							Vector2 globalLocationPowerup = this._game._cplayers[i]._cvehicle._car.LocalToGlobal(new Vector2(0, 0));
-							Rect rectPowerup = this._game._cplayers[i]._cvehicle._car.localRect.CloneAndOffset(
-								globalLocationPowerup.x,
-								globalLocationPowerup.y
+							Vector2 globalLocationOther = this._game._cplayers[i]._cvehicle._car.LocalToGlobal(new Vector2(0, 0));
+							Rect rectOther = this._game._cplayers[i]._cvehicle._car.localRect.CloneAndOffset(
+								globalLocationOther.x,
+								globalLocationOther.y
 							);
-							rectPowerup.width = (rectPowerup.width-2)*Futile.displayScale;
-							rectPowerup.height = (rectPowerup.height-2)*Futile.displayScale;
+							rectOther.width = (rectOther.width-2)*Futile.displayScale;
+							rectOther.height = (rectOther.height-2)*Futile.displayScale;
 
-							if (rectPowerup.CheckIntersect(rectPlayer))
+							if (rectOther.CheckIntersect(rectPlayer))
 							{
 								canMove = false;
 								if (horiz >= 0.5f || horiz <= -0.5f ||
@@ -1602,15 +1602,15 @@ public class CPlayer
 				!this._game._cplayers[i]._ghost &&
 				this._game._cplayers[i]._playerNum != this._playerNum)
 			{
-				Vector2 globalLocationPowerup = this._game._cplayers[i]._cvehicle._car.LocalToGlobal(new Vector2(0, 0));
-				Rect rectPowerup = this._game._cplayers[i]._cvehicle._car.localRect.CloneAndOffset(
-					globalLocationPowerup.x,
-					globalLocationPowerup.y
+				Vector2 globalLocationOther = this._game._cplayers[i]._cvehicle._car.LocalToGlobal(new Vector2(0, 0));
+				Rect rectOther = this._game._cplayers[i]._cvehicle._car.localRect.CloneAndOffset(
+					globalLocationOther.x,
+					globalLocationOther.y
 				);
-				rectPowerup.width = (rectPowerup.width-2)*Futile.displayScale;
-				rectPowerup.height = (rectPowerup.height-2)*Futile.displayScale;
+				rectOther.width = (rectOther.width-2)*Futile.displayScale;
+				rectOther.height = (rectOther.height-2)*Futile.displayScale;
 				//
-				if (rectPowerup.CheckIntersect(rectPlayer))
+				if (rectOther.CheckIntersect(rectPlayer))
 				{
 					this._intersectCount[i]++;
 				}
@@ -1725,7 +1725,7 @@ public class CPlayer
 				//
 				if (fireHoriz != 0 || fireVert != 0)
 				{
-					this.UpdateAngle(Mathf.Atan2(fireVert, fireHoriz) * -57.29578f + 90); // -RMath.rad2deg
+					this.UpdateAngle(Mathf.Atan2(fireVert, fireHoriz) * -57.29578f + 90); // -Mathf.Rad2Deg
 					this.Fire_On();
 				}
 				else
@@ -1827,7 +1827,7 @@ public class CPlayer
 					this._laserBeam.alpha = 1;
 					for (int i = 0; i < this._laserColliders.Count; i++)
 					{
-						float anglePos = angle * 0.017453292f;
+						float anglePos = angle * Mathf.Deg2Rad;
 						float x = -(float)Math.Cos(anglePos) * ((i+1)*80); // i+1 times by how many you're adding
 						float y = (float)Math.Sin(anglePos) * ((i+1)*80);
 						this._laserColliders[i].x = this._cplayerGunner.x + x;
@@ -2215,7 +2215,7 @@ public class CPlayer
 					CSoundPlayer.PlayVoiceMissile();
 					removeItem = true;
 					this._powerupPickupLast = 1;
-					this._powerupPickupTimer = this._powerupPickupTime;;
+					this._powerupPickupTimer = this._powerupPickupTime;
 					// trophy - missile
 					CryptoPlayerPrefs.SetInt("trophyMissile", 1);
 				}

@@ -3,13 +3,13 @@ public class CWave
 {
 	public int _time;
 	public string _type;
-	public string _field1;
+	public string _tier;
 	
-	// time in seconds, type(s) split by "|", field1 is the powerup tier ("1" normal, "2" gold; empty for monsters)
-	public CWave(int time, string type, string field1)
+	// time in seconds, type(s) split by "|", the powerup tier ("1" normal, "2" gold; empty for monsters)
+	public CWave(int time, string type, string tier)
 	{
 		_time = time;
 		_type = type;
-		_field1 = field1;
+		_tier = tier;
 	}
 }

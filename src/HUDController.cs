@@ -34,10 +34,10 @@ public class HUDController
 		Main._stage.AddChild(this._pauseContainer);
 	}
 
-	public void HUD_Hide(bool b)
+	public void HUD_Hide(bool fade)
 	{
 		// Score display and touch layer (item slots, pause button)
-		if (b)
+		if (fade)
 		{
 			this.HUD_Fade(0f);
 		}
@@ -48,7 +48,7 @@ public class HUDController
 		}
 	}
 
-	public void HUD_Show(bool b = false)
+	public void HUD_Show(bool fade = false)
 	{
 		// Keep the HUD over the game
 		this._touchContainer.MoveToFront();
@@ -56,7 +56,7 @@ public class HUDController
 		{
 			this._game._hudCrosshair.MoveToFront();
 		}
-		if (b)
+		if (fade)
 		{
 			this.HUD_Fade(1f);
 		}

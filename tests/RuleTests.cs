@@ -32,7 +32,7 @@ public class RuleTests
 
 			// Powerup lines `time,tier,types`, a blank line, then monster lines `time,types`
 			string[] blocks = File.ReadAllText(AppContext.BaseDirectory + "Resources/Waves/PC/2-3-1.txt").Trim().Split("\n\n");
-			Assert.Equal(blocks[0].Split('\n'), page._cwavepowerups.Select(w => w._time + "," + w._field1 + "," + w._type));
+			Assert.Equal(blocks[0].Split('\n'), page._cwavepowerups.Select(w => w._time + "," + w._tier + "," + w._type));
 			Assert.Equal(blocks[1].Split('\n'), page._cwavemonsters.Select(w => w._time + "," + w._type));
 			Assert.Equal(File.ReadAllLines(AppContext.BaseDirectory + "Resources/Waves/PC/2-3.txt")[0], page._currentLevelName);
 		});

@@ -369,29 +369,29 @@ public void CWave_Update ()
 
 					if (Main._platformPC && !monsterType.Contains("projectile"))
 					{
-						float numPlayersChance = 0;
+						float extraSpawnChance = 0;
 
 						switch (_currentDifficulty)
 						{
 							case 2:
-								numPlayersChance = 0.05f;
+								extraSpawnChance = 0.05f;
 								break;
 							case 3:
-								numPlayersChance = 0.10f;
+								extraSpawnChance = 0.10f;
 								break;
 							case 4:
-								numPlayersChance = 0.15f;
+								extraSpawnChance = 0.15f;
 								break;
 						}
 
-						if (UnityEngine.Random.value <= numPlayersChance && monsterType != "medipus")
+						if (UnityEngine.Random.value <= extraSpawnChance && monsterType != "medipus")
 						{
 							CMonster_Create(monsterType, 0, 0, String.Empty, 0, null, 0);
 						}
 
 						if (_numPlayers >= 2)
 						{
-							if (UnityEngine.Random.value <= 0.25f + numPlayersChance)
+							if (UnityEngine.Random.value <= 0.25f + extraSpawnChance)
 							{
 								CMonster_Create(monsterType, 0, 0, String.Empty, 0, null, 0);
 							}
@@ -399,7 +399,7 @@ public void CWave_Update ()
 
 						if (_numPlayers >= 3)
 						{
-							if (UnityEngine.Random.value <= 0.25f + numPlayersChance)
+							if (UnityEngine.Random.value <= 0.25f + extraSpawnChance)
 							{
 								CMonster_Create(monsterType, 0, 0, String.Empty, 0, null, 0);
 							}
@@ -407,7 +407,7 @@ public void CWave_Update ()
 
 						if (_numPlayers >= 4)
 						{
-							if (UnityEngine.Random.value <= 0.25f + numPlayersChance)
+							if (UnityEngine.Random.value <= 0.25f + extraSpawnChance)
 							{
 								CMonster_Create(monsterType, 0, 0, String.Empty, 0, null, 0);
 							}

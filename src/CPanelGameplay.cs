@@ -31,7 +31,7 @@ public class CPanelGameplay
     
     public void Build()
     {
-        _gameplayBackButton = _cmenu.BuildBackButton(_gameplayBackButton, HandleDisplayBackButtonRelease);
+        _gameplayBackButton = _cmenu.BuildBackButton(_gameplayBackButton, HandleGameplayBackButtonRelease);
 		
         _gameplayAutoFireLabel.anchorX  = 0.0f;
         _gameplayAutoFireLabel.x        = -Main._gutterHalfWidth + _cmenu._leftMargin;
@@ -168,7 +168,7 @@ public class CPanelGameplay
     }
 	
 	
-    private void HandleDisplayBackButtonRelease(FButton button)
+    private void HandleGameplayBackButtonRelease(FButton button)
     {
         CSoundPlayer.PlayUIBack();
         MoveOut_Right();

@@ -695,73 +695,73 @@ public class CPanelGarage
     {
         CSoundPlayer.PlayUIClick(0.8f);
         PlayerPrefs.SetString("playerContinueColor" + (this._garageNum - 1), "vehicle1");
-        this.UpdateVechielColors();
+        this.UpdateVehicleColors();
     }
 
     private void HandleGarageColor2Release(FButton button)
     {
         CSoundPlayer.PlayUIClick(0.8f);
         PlayerPrefs.SetString("playerContinueColor" + (this._garageNum - 1), "vehicle2");
-        this.UpdateVechielColors();
+        this.UpdateVehicleColors();
     }
 
     private void HandleGarageColor3Release(FButton button)
     {
         CSoundPlayer.PlayUIClick(0.8f);
         PlayerPrefs.SetString("playerContinueColor" + (this._garageNum - 1), "vehicle3");
-        this.UpdateVechielColors();
+        this.UpdateVehicleColors();
     }
 
     private void HandleGarageColor4Release(FButton button)
     {
         CSoundPlayer.PlayUIClick(0.8f);
         PlayerPrefs.SetString("playerContinueColor" + (this._garageNum - 1), "vehicle4");
-        this.UpdateVechielColors();
+        this.UpdateVehicleColors();
     }
 
     private void HandleGarageColor5Release(FButton button)
     {
         CSoundPlayer.PlayUIClick(0.8f);
         PlayerPrefs.SetString("playerContinueColor" + (this._garageNum - 1), "vehicle5");
-        this.UpdateVechielColors();
+        this.UpdateVehicleColors();
     }
 
     private void HandleGarageColor6Release(FButton button)
     {
         CSoundPlayer.PlayUIClick(0.8f);
         PlayerPrefs.SetString("playerContinueColor" + (this._garageNum - 1), "vehicle6");
-        this.UpdateVechielColors();
+        this.UpdateVehicleColors();
     }
 
     private void HandleGarageColor7Release(FButton button)
     {
         CSoundPlayer.PlayUIClick(0.8f);
         PlayerPrefs.SetString("playerContinueColor" + (this._garageNum - 1), "vehicle7");
-        this.UpdateVechielColors();
+        this.UpdateVehicleColors();
     }
 
     private void HandleGarageColor8Release(FButton button)
     {
         CSoundPlayer.PlayUIClick(0.8f);
         PlayerPrefs.SetString("playerContinueColor" + (this._garageNum - 1), "vehicle8");
-        this.UpdateVechielColors();
+        this.UpdateVehicleColors();
     }
 
     private void HandleGarageColor9Release(FButton button)
     {
         CSoundPlayer.PlayUIClick(0.8f);
         PlayerPrefs.SetString("playerContinueColor" + (this._garageNum - 1), "vehicle9");
-        this.UpdateVechielColors();
+        this.UpdateVehicleColors();
     }
 
     private void HandleGarageColor10Release(FButton button)
     {
         CSoundPlayer.PlayUIClick(0.8f);
         PlayerPrefs.SetString("playerContinueColor" + (this._garageNum - 1), "vehicle10");
-        this.UpdateVechielColors();
+        this.UpdateVehicleColors();
     }
 
-    private void UpdateVechielColors()
+    private void UpdateVehicleColors()
     {
         for (int index = 0; index < this._garageCarsList.Count; ++index)
             this._garageCarsList[index]._car.color = new CColor(PlayerPrefs.GetString("playerContinueColor" + (this._garageNum - 1)), 1f).color;

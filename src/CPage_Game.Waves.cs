@@ -548,9 +548,9 @@ public void CWave_End(int level, int wave, string levelName, string waveName, bo
 
 	CPlayer_HideCrosshair();
 
-	GA.API.Design.NewEvent("WaveStats:" + _currentLevel + "-" + _currentWave, (float)_currentDifficulty, (float)PlayerPrefs.GetInt("waveCoins"), PlayerPrefs.GetFloat("waveScore0"), (float)PlayerPrefs.GetInt("waveHits0"));
+	GA.API.Design.NewEvent("WaveStats:" + _currentLevel + "-" + _currentWave, _currentDifficulty, PlayerPrefs.GetInt("waveCoins"), PlayerPrefs.GetFloat("waveScore0"), PlayerPrefs.GetInt("waveHits0"));
 
-	GA.API.Design.NewEvent("CoinStats", (float)CryptoPlayerPrefs.GetInt("itemsCoins"), (float)_currentLevel, (float)_currentWave, (float)_currentDifficulty);
+	GA.API.Design.NewEvent("CoinStats", CryptoPlayerPrefs.GetInt("itemsCoins"), _currentLevel, _currentWave, _currentDifficulty);
 
 	_cmenu = new CMenu(_hudController, "wave", level, wave, levelName, waveName, changelevel);
 	_gutters.MoveToFront();
